@@ -1,0 +1,65 @@
+using System.Windows;
+using Microsoft.Xaml.Behaviors;
+using MathCore.Annotations;
+
+namespace FendeVel.Utilities.Interaction
+{
+    /// <summary>
+    /// Lets a style assign whole sets of behaviors and triggers, which the built-in Interaction
+    /// collections cannot take from a style setter.
+    /// </summary>
+    public static class InteractionEx
+    {
+        [NotNull] public static readonly DependencyProperty BehaviorsProperty =
+            DependencyProperty.RegisterAttached(
+                "Behaviors",
+                typeof(Behaviors),
+                typeof(InteractionEx),
+                new UIPropertyMetadata(
+                    null, 
+                    OnPropertyBehaviorsChanged));
+
+        [CanBeNull, ItemNotNull]
+        public static Behaviors GetBehaviors([NotNull] DependencyObject obj) => (Behaviors) obj.GetValue(BehaviorsProperty);
+
+        public static void SetBehaviors([NotNull] DependencyObject obj, [CanBeNull] Behaviors value) => obj.SetValue(BehaviorsProperty, value);
+        /// <summary>
+        /// Copies each new behavior into the element's own Interaction collection; clearing or
+        /// replacing the value never removes behaviors added earlier, so setting it twice attaches
+        /// both sets.
+        /// </summary>
+        private static void OnPropertyBehaviorsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue == null) return;
+            // The library collection is per element, so the element's behaviors are attached there
+            // rather than held in this property.
+            var stack = Microsoft.Xaml.Behaviors.Interaction.GetBehaviors(d);
+            foreach (var behavior in (Behaviors) e.NewValue)
+                stack.Add(behavior);
+        }
+
+        [NotNull] public static readonly DependencyProperty TriggersProperty =
+            DependencyProperty.RegisterAttached(
+                "Triggers",
+                typeof(Triggers),
+                typeof(InteractionEx),
+                new UIPropertyMetadata(null, OnPropertyTriggersChanged));
+
+        [CanBeNull, ItemNotNull]
+        public static Triggers GetTriggers([NotNull] DependencyObject obj) => (Triggers)obj.GetValue(TriggersProperty);
+
+        public static void SetTriggers([NotNull] DependencyObject obj, [CanBeNull] Triggers value) => obj.SetValue(TriggersProperty, value);
+
+        /// <summary>
+        /// Same rule as for behaviors: items are only ever added, and a null value leaves existing
+        /// triggers in place.
+        /// </summary>
+        private static void OnPropertyTriggersChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue == null) return;
+            var stack = Microsoft.Xaml.Behaviors.Interaction.GetTriggers(d);
+            foreach (var trigger in (Triggers) e.NewValue)
+                stack.Add(trigger);
+        }
+    }
+}
