@@ -1,0 +1,34 @@
+using System.Linq;
+using FendeVel.Indication.MappedFile;
+using Xunit;
+
+namespace FendeVel.Tests.Indication
+{
+    public class FlightChannelTests
+    {
+        [Fact]
+        public void ClientReadsWhatTheServerPublishes()
+        {
+            using var server = new FlightServer("FendeVelTestFlight");
+            server.Start();
+            server.TimeValue = 125.5;
+            server.LatitudeValue = 55.97;
+            server.GearLeftDown = true;
+            server.SetTrajectory(new[] { (0d, 55.9, 37.4, 150d), (1d, 55.91, 37.41, 180d) });
+
+            using var client = new FlightClient("FendeVelTestFlight");
+            client.Start();
+
+            Assert.Equal(125.5, client.TimeValue);
+            Assert.Equal(55.97, client.LatitudeValue);
+            Assert.True(client.GearLeftValue);
+            Assert.False(client.GearRightValue);
+            var trajectory = client.GetTrajectory().ToArray();
+            Assert.Equal(2, trajectory.Length);
+            Assert.Equal((1d, 55.91, 37.41, 180d), trajectory[1]);
+
+            server.LatitudeValue = 56.0;
+            Assert.Equal(56.0, client.LatitudeValue);
+        }
+    }
+}
