@@ -10,7 +10,7 @@ namespace FendeVel.Utilities.Identity
     /// <typeparam name="TUser">Custom User</typeparam>
     /// <typeparam name="TRole">Custom Role</typeparam>
     /// <typeparam name="TLoginInfo">Custom Login Info</typeparam>
-    public abstract class IdentityDbContext<TUser, TRole, TLoginInfo> : DbContext
+    public abstract partial class IdentityDbContext<TUser, TRole, TLoginInfo> : DbContext
         where TUser : class, IUser
         where TRole : class, IRole
         where TLoginInfo : class, ILoginInfo<TUser>

@@ -10,6 +10,7 @@ using FendeVel.ContainerCore.Parameters.Invalid;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -157,7 +158,7 @@ namespace FendeVel.Export.ParametersExport
 				// When Attributes is null, the ?. chain gives null and the cell shows "NAN".
 				// Otherwise the date is written in the current culture's format.
 				writer.AddCell( DPC.Attributes?.FlightDate.ToString() ?? "NAN", 4, 2, 0 );
-				writer.AddCell( $"{DPC.Attributes?.AirportDepartureIATA ?? "NAN"}/{DPC.Attributes?.AirportDepartureIATA ?? "NAN"}" , 5, 2, 0 );
+				writer.AddCell( $"{DPC.Attributes?.AirportDepartureIATA ?? "NAN"}/{DPC.Attributes?.AirportDestinationIATA ?? "NAN"}" , 5, 2, 0 );
 				// Recording times run from second 0 to MaxSeconds, formatted the same way as the
 				// range times on the first sheet.
 				writer.AddCell( $"{DPC.GetTimeStr( 0, IsUtc, 4 )}/{DPC.GetTimeStr( DPC.MaxSeconds, IsUtc, 4 )}", 6, 2, 0 );

@@ -13,7 +13,7 @@ namespace FendeVel.Indication
         public static Dictionary<string ,string> Load(string FileName)
         {
             // A line is used only if it has exactly three ';' fields; only the middle field
-            // supplies keys.
+            // supplies keys: a ',' list of names whose last one is the full name.
             static bool TryParseFileStr([CanBeNull] string str, out string[] keys, out string parameter)
             {
                 keys = default;
@@ -21,7 +21,7 @@ namespace FendeVel.Indication
                 var splitted = str?.Split(';') ?? Array.Empty<string>();
                 if(splitted.Length != 3) return false;
 
-                keys = splitted[1].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                keys = splitted[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 // An empty middle field skips the line.
                 if (keys.Length <= 0) return false;
 

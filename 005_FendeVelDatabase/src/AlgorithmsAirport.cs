@@ -411,6 +411,8 @@ namespace FendeVel.Database
                     return $"{city ?? "null"}, ({name ?? "null"})";
                 case AirportDesctiptionFormat.CityCountryName:
                     return $"{city ?? "null"}, {country ?? "null"} ({name ?? "null"})";
+                case AirportDesctiptionFormat.Aerodrome:
+                    return name ?? "null";
                 // Unrecognised format values produce the literal "error" rather than throwing.
                 default: return "error";
             }

@@ -56,7 +56,7 @@ namespace FendeVel.Database
                         AutomaticMigrationsEnabled = true
                     };
 
-            Database.SetInitializer(new MigrateDatabaseToLatestVersion<FendeVelContext, Configuration>(true, migration_configuration));
+            System.Data.Entity.Database.SetInitializer(new MigrateDatabaseToLatestVersion<FendeVelContext, Configuration>(true, migration_configuration));
         }
 
         #region Constructors

@@ -710,7 +710,7 @@ namespace FendeVel.ExpressCore
                         var wind_speed = _Parameter.Wind_Speed;
 
                         // Испрользовать скорость ветра
-                        return wind_speed[time] * 1.856 / 3.6;
+                        return wind_speed[time] * 1.852 / 3.6;
                         }
                 case MeteoParameter.WindDirecrion:
                     {

@@ -201,7 +201,7 @@ namespace FendeVel.Reports
       /// <summary>Перечисление строк приложения</summary>
       /// <param name="report">Отчёт о пилотировании</param>
       /// <returns>Перечисление строк приложения</returns>
-      private static IEnumerable<OpenXmlElement> Enumerable(FlightReport report)
+      public static IEnumerable<OpenXmlElement> CreateContent(FlightReport report)
       { 
         // A page break run comes first so the appendix always starts on a new page.
         yield return new Paragraph(new OpenXmlElement[]

@@ -22,7 +22,7 @@ namespace FendeVel.Reports
                 // prints as 9 pt. Each cell builds fresh elements because an Open XML element can
                 // have only one parent. Appending an element that already has a parent throws.
                 return new TableRow(
-                    new TableProperties(
+                    new TableRowProperties(
                         new TableRowHeight()
                         {
                             Val = (UInt32Value)227U,
@@ -32,6 +32,7 @@ namespace FendeVel.Reports
                         new TableCellProperties(
                             new ConditionalFormatStyle()
                             {
+                                Val = "001000000000",
                                 FirstColumn = true
                             },
                             new TableCellWidth()
@@ -74,7 +75,7 @@ namespace FendeVel.Reports
                                 {
                                     Val = JustificationValues.Right
                                 },
-                                new ConditionalFormatStyle(),
+                                new ConditionalFormatStyle() { Val = "000000000000" },
                                 new ParagraphMarkRunProperties(
                                     new FontSize()
                                     {
@@ -105,31 +106,31 @@ namespace FendeVel.Reports
                                 })),
                         new Paragraph(
                             new ParagraphProperties(
-                                new ConditionalFormatStyle()))),
+                                new ConditionalFormatStyle() { Val = "000000000000" }))),
                     new TableCell(
                         new TableCellProperties(
                             new TableCellWidth()
                             {
                                 Width = "1221",
                                 Type = TableWidthUnitValues.Dxa
-                            }),
-                        new TableCellBorders(
-                            new LeftBorder()
+                            },
+                            new TableCellBorders(
+                                new LeftBorder()
+                                {
+                                    Val = BorderValues.Single,
+                                    Color = "auto",
+                                    Size = (UInt32Value)4U,
+                                    Space = (UInt32Value)0U
+                                }),
+                            new Shading()
                             {
-                                Val = BorderValues.Single,
+                                Val = ShadingPatternValues.Clear,
                                 Color = "auto",
-                                Size = (UInt32Value)4U,
-                                Space = (UInt32Value)0U
+                                Fill = "auto"
                             }),
-                        new Shading()
-                        {
-                            Val = ShadingPatternValues.Clear,
-                            Color = "auto",
-                            Fill = "auto"
-                        },
                         new Paragraph(
                             new ParagraphProperties(
-                                new ConditionalFormatStyle(),
+                                new ConditionalFormatStyle() { Val = "000000000000" },
                                 new ParagraphMarkRunProperties(
                                     new FontSize()
                                     {
@@ -146,6 +147,7 @@ namespace FendeVel.Reports
                         new TableCellProperties(
                             new ConditionalFormatStyle()
                             {
+                                Val = "001000000000",
                                 FirstColumn = true
                             },
                             new TableCellWidth()

@@ -135,7 +135,7 @@ namespace FendeVel.Reports
       }
     }
 
-    private class AppendixHeaderTable : Table
+    private partial class AppendixHeaderTable : Table
     {
       [Serializable]
       internal sealed class ColumnFactory

@@ -1,14 +1,11 @@
 using MathCore;
 using FendeVel.Database;
-using FendeVel.Database.Models;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Formatting = Newtonsoft.Json.Formatting;
-using RA = FendeVel.Database.Resources;
-using COA = FendeVel.Database.CommonOfflineApp;
 using OXL = DocumentFormat.OpenXml.Office2010.Word.Drawing;
 using Paragraph = DocumentFormat.OpenXml.Wordprocessing.Paragraph;
 using Run = DocumentFormat.OpenXml.Wordprocessing.Run;
@@ -31,24 +28,8 @@ namespace FendeVel.Reports
     /// <summary>
     /// Builds the Word body of a flight report: landscape A4 with page borders and a footer.
     /// </summary>
-    public sealed class FlightReport
+    public sealed partial class FlightReport
     {
-        #region Statics
-
-        /// <summary>
-        /// This is the DrawingML picture namespace. It is used both as the GraphicData Uri and as
-        /// the "pic" prefix declaration, and the two must agree.
-        /// </summary>
-        internal const string c_sch_drawingml_picture = "http://schemas.openxmlformats.org/drawingml/2006/picture";
-
-        /// <summary>
-        /// This GUID is the extension URI under which the a14 useLocalDpi element is recognised.
-        /// Its value must not change.
-        /// </summary>
-        internal const string c_GUID_picture = "{28A0092B-C50C-407E-A947-70E740481C1C}";
-
-        #endregion
-
         #region Base
 
         /// <summary>
@@ -58,10 +39,10 @@ namespace FendeVel.Reports
         /// the whole last section.
         /// </summary>
         private Body GetDocumentBody() => new Body(
-            new MainTable(this),
-            Appendix1.CreateContent(this),
-            QualityOfPilotingAppendix ? Appendix2.CreateContent(this) : null,
-            new SectionProperties(
+            new MainTable(this))
+            .AddChilds(Appendix1.CreateContent(this))
+            .AddChilds(QualityOfPilotingAppendix ? Appendix2.CreateContent(this) : Enumerable.Empty<OpenXmlElement>())
+            .Add(new SectionProperties(
                 new FooterReference { Type = HeaderFooterValues.Default, Id = "rId10" },
                 new PageSize { Width = 16838, Height = 11906, Orient = PageOrientationValues.Landscape },
                 new PageMargin { Top = 1258, Right = 284, Bottom = 567, Left = (UInt32Value)284, Header = (UInt32Value)709, Footer = (UInt32Value)156, Gutter = (UInt32Value)0 },
@@ -98,7 +79,7 @@ namespace FendeVel.Reports
                         new DocumentFormat.OpenXml.Drawing.Wordprocessing.Extent { Cx = 2857500L, Cy = 447675L },
                         new DocumentFormat.OpenXml.Drawing.Wordprocessing.EffectExtent { LeftEdge = 0L, TopEdge = 0L, RightEdge = 0L, BottomEdge = 9525L },
                         new DocProperties { Id = (UInt32Value)1U, Name = "Logo", Description = "logo" },
-                        new NonVisualGraphicFrameDrawingProperties(
+                        new DocumentFormat.OpenXml.Drawing.Wordprocessing.NonVisualGraphicFrameDrawingProperties(
                             new GraphicFrameLocks { NoChangeAspect = true }.InitializeObject((GraphicFrameLocks g) => g.AddNamespaceDeclaration("a", "http://schemas.openxmlformats.org/drawingml/2006/main"))
                         ),
                         new Graphic(

@@ -24,17 +24,6 @@ namespace FendeVel.Reports
     {
 
         /// <summary>
-        /// Graphic data URI for a DrawingML picture. It is used both as the GraphicData Uri and as
-        /// the "pic" namespace, so the two stay identical.
-        /// </summary>
-        internal const string c_sch_drawingml_picture = "http://schemas.openxmlformats.org/drawingml/2006/picture";
-        /// <summary>
-        /// Extension URI under which the a14 UseLocalDpi element is stored in the blip extension
-        /// list.
-        /// </summary>
-        internal const string c_GUID_picture = "{28A0092B-C50C-407E-A947-70E740481C1C}";
-
-        /// <summary>
         /// Builds a table cell spanning three grid columns with an inline picture. The width of
         /// 10024 is in dxa (twentieths of a point), about 6.96 in. The picture points to
         /// relationship "rId9", so the document part must hold an image relationship with exactly
@@ -59,7 +48,7 @@ namespace FendeVel.Reports
                                                                                 new Word.RunProperties(
                                                                                     new Word.NoProof()
                                                                                 ),
-                                                                                new WDraw.Drawing
+                                                                                new Word.Drawing
                                                                                 {
                                                                                     Inline = new WDraw.Inline(
                                                                                             new WDraw.Extent
@@ -262,11 +251,11 @@ namespace FendeVel.Reports
             var my_doc = WordprocessingDocument.Open(filePath, true);
             using (my_doc)
             {
-                // The page break paragraph is appended before the picture, so the picture starts
-                // on a new page.
+                // The page break paragraph is put before the picture, so the picture starts on a
+                // new page; both go ahead of the body's final sectPr, which must stay its last child.
                 var list_of_para = my_doc.MainDocumentPart.Document.Body;
                 // Создаем объект параграфа
-                list_of_para.Append(new DocumentFormat.OpenXml.Wordprocessing.Paragraph(new DocumentFormat.OpenXml.Wordprocessing.Run(new DocumentFormat.OpenXml.Wordprocessing.Break { Type = DocumentFormat.OpenXml.Wordprocessing.BreakValues.Page })));
+                list_of_para.InsertBefore(new DocumentFormat.OpenXml.Wordprocessing.Paragraph(new DocumentFormat.OpenXml.Wordprocessing.Run(new DocumentFormat.OpenXml.Wordprocessing.Break { Type = DocumentFormat.OpenXml.Wordprocessing.BreakValues.Page })), list_of_para.GetFirstChild<Word.SectionProperties>());
                 var md = my_doc.MainDocumentPart;
                 DocumentFormat.OpenXml.Packaging.ImagePart image_part;
                 // The extension is compared exactly, so only lowercase ".jpg" and ".png" are

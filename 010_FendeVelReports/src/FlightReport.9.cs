@@ -78,7 +78,7 @@ namespace FendeVel.Reports
             /// </summary>
             private static P.TableRowHeight RowHeight => new P.TableRowHeight() { Val = (uint)0xff, HeightType = P.HeightRuleValues.Exact };
         }
-        private class MainTable : P.Table
+        private partial class MainTable : P.Table
         {
             /// <summary>
             /// Widths and the indent are in dxa, twentieths of a point, so 15840 is 792 pt (11

@@ -21,18 +21,6 @@ namespace FendeVel.Reports
     {
         #region Resources
 
-        /// <summary>
-        /// This namespace URI must match the GraphicData content, which is a PIC.Picture.
-        /// </summary>
-        internal const string c_sch_drawingml_picture = "http://schemas.openxmlformats.org/drawingml/2006/picture";
-        internal const string c_GUID_picture          = "{28A0092B-C50C-407E-A947-70E740481C1C}";
-
-        private Stream _ThumbnailDataStream;
-        private Stream _LandingImagePartDataStream;
-        private Stream _TakeoffImagePartDataStream;
-        private Stream _LogoImagePartDataStream;
-        private Stream _GraphImagePartDataStream;
-
         /// <summary>Вставка графического элемента в тело документа</summary>
         /// <param name="wordDoc">Документ, куда выполняется вставка</param>
         /// <param name="relationshipId">Идентификатор образа</param>
@@ -56,7 +44,7 @@ namespace FendeVel.Reports
                     TopEdge = 0L, 
                     RightEdge = 0L, 
                     BottomEdge = 9525L },
-                new DW.DocProperties{ Id = (UInt32Value)2U, Name = @"Grafic" },
+                new DW.DocProperties{ Id = (UInt32Value)(wordDoc.MainDocumentPart.Document.Body.Descendants<DW.DocProperties>().Select(p => p.Id.Value).DefaultIfEmpty(0U).Max() + 1U), Name = @"Grafic" },
                 new DW.NonVisualGraphicFrameDrawingProperties(
                     new Drawing.GraphicFrameLocks { NoChangeAspect = true }),
                 new Drawing.Graphic(
@@ -83,9 +71,9 @@ namespace FendeVel.Reports
                         { Uri = c_sch_drawingml_picture })){
                     // Zero distances keep text from being pushed away around the inline picture.
                     DistanceFromTop = 0U, DistanceFromBottom = 0U, DistanceFromLeft = 0U, DistanceFromRight = 0U, EditId = "50D07946"});
-            // The picture is wrapped in an ImageTable and appended at the end of the body, so call
-            // order sets image order in the document.
-            wordDoc.MainDocumentPart.Document.Body.AppendChild(new ImageTable(element));
+            // The picture is wrapped in an ImageTable and put at the end of the body, ahead of its
+            // final sectPr, so call order sets image order in the document.
+            wordDoc.MainDocumentPart.Document.Body.InsertBefore(new ImageTable(element), wordDoc.MainDocumentPart.Document.Body.GetFirstChild<SectionProperties>());
         }
 
         /// <summary>Создание <see cref="MemoryStream"/> из <see cref="System.Drawing.Image"/></summary>

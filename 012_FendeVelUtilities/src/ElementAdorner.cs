@@ -36,7 +36,10 @@ namespace FendeVel.Utilities
          f_AdornerLayer?.Remove(f_Adorner);
          AdornedElement = element;
          f_AdornerLayer = element == null ? null : AdornerLayer.GetAdornerLayer(AdornedElement);
-         f_AdornerLayer?.Add(f_Adorner = CreateAdorner(element));
+         if (f_AdornerLayer is null) return;
+         f_Adorner = CreateAdorner(element);
+         // A hidden adorner is created but joins the layer only when Visible turns true.
+         if (Visible) f_AdornerLayer.Add(f_Adorner);
       }
    }
 }

@@ -8,7 +8,7 @@ using MathCore.Annotations;
 
 namespace FendeVel.Utilities
 {
-    public partial class ProgressWindow : Window, IProgress<string>, IProgressControl<double>, IProgress<double>, IProgress<(double, string)>, IDisposable
+    public partial class ProgressWindow : Window, IProgress<string>, IProgressControl<double>, IProgress<double>, IProgress<(double value, string status)>, IDisposable
     {
         public static readonly DependencyProperty StatusProperty =
             DependencyProperty.Register(nameof(Status), typeof(string), typeof(ProgressWindow), new PropertyMetadata(default(string)), v => v is null || v is string);
@@ -24,7 +24,7 @@ namespace FendeVel.Utilities
         public static readonly DependencyProperty ProgressProperty = DependencyProperty.Register(nameof(Progress), typeof(double), typeof(ProgressWindow), new PropertyMetadata(default(double),
             (d, e) => ((ProgressWindow)d).IsIndeterminate = double.IsNaN((double)e.NewValue),
             (d, v) => ((double)v) > 1 ? (double)v / 100 : v),
-            v => v is null ? true : v is double a && a >= 0 && a <= 100);
+            v => v is null ? true : v is double a && (double.IsNaN(a) || a >= 0 && a <= 100));
 
         public static readonly DependencyProperty IsIndeterminateProperty =
             DependencyProperty.Register(nameof(IsIndeterminate), typeof(bool), typeof(ProgressWindow), new PropertyMetadata(default(bool)));
@@ -206,11 +206,11 @@ namespace FendeVel.Utilities
 
         void IProgress<string>.Report(string value) => SetStatus(value);
 
-        void IProgress<(double, string)>.Report((double, string) value) => SetProgressStatus(value);
+        void IProgress<(double value, string status)>.Report((double value, string status) value) => SetProgressStatus(value);
 
         [NotNull] IProgress<double>            IProgressControl<double>.Progress => ProgressReporter;
         [NotNull] IProgress<string>            IProgressControl<double>.Status => StatusReporter;
-        [NotNull] IProgress<(double, string)>  IProgressControl<double>.ProgressStatus => ProgressMessageReporter;
+        [NotNull] IProgress<(double value, string status)>  IProgressControl<double>.ProgressStatus => ProgressMessageReporter;
         [NotNull] IProgress<string>            IProgressControl<double>.Information => InformationReporter;
 
         CancellationToken IProgressControl<double>.Cancel => CancellationToken;

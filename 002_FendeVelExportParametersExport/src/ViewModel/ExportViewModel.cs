@@ -12,6 +12,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Diagnostics;
 using System.Drawing;
+using CellValues = DocumentFormat.OpenXml.Spreadsheet.CellValues;
 using MathCore.Annotations;
 using MathCore.ViewModels;
 using MathCore.WPF.Commands;
@@ -897,11 +898,11 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                                 x++;
                             }
                             catch (OperationCanceledException) { throw; }
-                            catch (IndexOutOfRangeException e) { Notifier.Show($"Ошибка при экспорте параметра {parameter.Name}\n {e.Message} - {e}, Параметр будет исключен из отчёта", type: NotifyType.Error); }
+                            catch (IndexOutOfRangeException e) { Notifier.Show($"Ошибка при экспорте параметра {parameter.Name}\n {e.Message} - {e}, Параметр будет исключен из отчёта", MessageType: NotifyType.Error); }
                             catch (Exception e)
                             {
                                 Notifier.Show($"Ошибка при экспорте параметра {parameter.Name}\n {e.Message} - {e}, Попробуйте убрать этот параметр и повторить запрос.\n"
-                                    + "Если ошибка повторится сообщите разработчикам.", type: NotifyType.Error);
+                                    + "Если ошибка повторится сообщите разработчикам.", MessageType: NotifyType.Error);
                                 return false;
                             }
                         }
@@ -936,7 +937,7 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                     writer.AddCell(Container.Attributes?.AirplaneID ?? "NAN", 2, 2);
                     writer.AddCell(Container.Attributes?.FlightNo ?? "NAN", 3, 2);
                     writer.AddCell(Container.Attributes?.FlightDate.ToString() ?? "NAN", 4, 2);
-                    writer.AddCell((Container.Attributes?.AirportDepartureIATA ?? "NAN") + "/" + (Container.Attributes?.AirportDepartureIATA ?? "NAN"), 5, 2);
+                    writer.AddCell((Container.Attributes?.AirportDepartureIATA ?? "NAN") + "/" + (Container.Attributes?.AirportDestinationIATA ?? "NAN"), 5, 2);
                     var max_seconds = Container.MaxSeconds;
                     // Tmin and max_seconds are passed by reference to GetTimeStr, so local copies
                     // are used here rather than the container's own field.

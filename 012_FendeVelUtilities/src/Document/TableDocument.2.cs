@@ -13,7 +13,7 @@ namespace FendeVel.Utilities.Document
         /// Builds the font table part. Each entry pairs a face name with its panose, charset,
         /// family, pitch and signature values, which are applied as one set per font.
         /// </summary>
-        private Fonts GetFonts()
+        public static Fonts GetFonts()
         {
             var Fonts = new Fonts
             {
@@ -148,11 +148,13 @@ namespace FendeVel.Utilities.Document
             // which runs next.
             var doc = new DocumentFormat.OpenXml.Wordprocessing.Document() { MCAttributes = new MarkupCompatibilityAttributes() { Ignorable = "w14 w15 wp14" } };
             AddNamespacesToDocument(doc);
+            Body = new Body();
             GetDocumentBody(document);
+            doc.Append(Body);
             return doc;
         }
 
-        private static void AddNamespacesToDocument(DocumentFormat.OpenXml.Wordprocessing.Document doc)
+        public static void AddNamespacesToDocument(DocumentFormat.OpenXml.Wordprocessing.Document doc)
         {
             doc.AddNamespaceDeclaration("wpc", "http://schemas.microsoft.com/office/word/2010/wordprocessingCanvas");
             doc.AddNamespaceDeclaration("mc", "http://schemas.openxmlformats.org/markup-compatibility/2006");
@@ -196,11 +198,12 @@ namespace FendeVel.Utilities.Document
         }
 
         /// <summary>
-        /// The section properties are appended to Body, so they follow any content already placed
-        /// in the table body.
+        /// The table goes into Body first, and the one section properties element follows it as the
+        /// body's last child.
         /// </summary>
         private void GetDocumentBody(Table table)
         {
+            Body.Append(table);
             // All sizes are in twips, at 1440 per inch. 16838 x 11906 twips is 297 x 210 mm, which
             // is A4 in landscape orientation. A side margin of 284 twips is about 5 mm. A top
             // margin of 1258 twips is about 22 mm, and the bottom margin of 567 twips is 10 mm.
@@ -212,8 +215,10 @@ namespace FendeVel.Utilities.Document
                     new DocGrid() { LinePitch = 360 }
             })
             );
-            // PageBorder is appended as a second, separate SectionProperties after the one above.
-            Body.Append(PageBorder);
+            // The page borders set by SetDefaultBorder go into that one SectionProperties, after the
+            // page margin as the schema orders them; a body holds a single final sectPr.
+            if (PageBorder?.GetFirstChild<PageBorders>() is { } page_borders)
+                Body.GetFirstChild<SectionProperties>().InsertAfter(page_borders.CloneNode(true), Body.GetFirstChild<SectionProperties>().GetFirstChild<PageMargin>());
         }
 
         public static Table Get_table() => new Table();

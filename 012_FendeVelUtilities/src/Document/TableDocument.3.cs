@@ -10,16 +10,6 @@ namespace FendeVel.Utilities.Document
 {
     public partial class TableDocument : Table
     {
-        /// <summary>
-        /// Widths are in dxa, twentieths of a point: 15840 / 20 = 792 pt = 11 in. Cell widths use
-        /// the same unit.
-        /// </summary>
-        private const int c_Width = 15840;
-        /// <summary>
-        /// 288 / 20 = 14.4 pt = 0.2 in.
-        /// </summary>
-        public  const int c_Idention = 288;
-
         private static TableCellWidth CellW(int w) => new TableCellWidth { Width = w.ToString(), Type = TableWidthUnitValues.Dxa };
         /// <summary>
         /// The number of grid columns the cell covers; 1 is still written out.
@@ -51,15 +41,15 @@ namespace FendeVel.Utilities.Document
         public static Paragraph Get_Paragraph([CanBeNull] string font_size, [CanBeNull] string text = null,
             JustificationValues align = JustificationValues.Left) => new Paragraph(
             new ParagraphProperties(
+                new Justification
+                {
+                    Val = align
+                },
                 new ParagraphMarkRunProperties(
                     new RunStyle
                     {
                         Val = font_size ?? "10"
-                    }),
-                new Justification
-                {
-                    Val = align
-                }),
+                    })),
             new Run(
                 new RunProperties(
                     new RunStyle
@@ -74,15 +64,15 @@ namespace FendeVel.Utilities.Document
         /// </summary>
         public static Paragraph Get_Paragraph(Text_row text_row) => new Paragraph(
             new ParagraphProperties(
+                new Justification
+                {
+                    Val = text_row.Align
+                },
                 new ParagraphMarkRunProperties(
                     new RunStyle
                     {
                         Val = text_row.Font_size
-                    }),
-                new Justification
-                {
-                    Val = text_row.Align
-                }),
+                    })),
             new Run(
                 new RunProperties(
                     new RunStyle

@@ -24,24 +24,24 @@ namespace FendeVel.Utilities.Document
                 new Paragraphs { Text = "2" },
                 new ScaleCrop { Text = "false" },
                 new HeadingPairs
-                {
+                (
                     new VTVector(
                         new DocumentFormat.OpenXml.VariantTypes.Variant
-                        {
+                        (
                             new VTLPSTR { Text = "Название" }
-                        },
+                        ),
                         new DocumentFormat.OpenXml.VariantTypes.Variant
-                        {
+                        (
                             new VTInt32 { Text = "1" }
-                        },
+                        ),
                         new DocumentFormat.OpenXml.VariantTypes.Variant
-                        {
-                            new VTLPSTR { Text = "Title" },
-                        },
+                        (
+                            new VTLPSTR { Text = "Title" }
+                        ),
                         new DocumentFormat.OpenXml.VariantTypes.Variant
-                        {
-                            new VTInt32 { Text = "1" },
-                        }
+                        (
+                            new VTInt32 { Text = "1" }
+                        )
                     )
                     {
                         // Size must equal the number of child variants: two name/count pairs give
@@ -49,10 +49,10 @@ namespace FendeVel.Utilities.Document
                         // inconsistent.
                         BaseType = VectorBaseValues.Variant,
                         Size = 4U
-                    },
-                },
+                    }
+                ),
                 new TitlesOfParts
-                {
+                (
                     new VTVector(
                         new VTLPSTR { Text = "" },
                         new VTLPSTR { Text = "" }
@@ -63,7 +63,7 @@ namespace FendeVel.Utilities.Document
                         BaseType = VectorBaseValues.Lpstr,
                         Size = 2U
                     }
-                },
+                ),
                 new Company { Text = "ExampleCorp" },
                 new LinksUpToDate { Text = "false" },
                 new CharactersWithSpaces { Text = "1263" },

@@ -82,18 +82,18 @@ namespace FendeVel.Utilities.Document
         /// </summary>
         private static void CellW(this TableCell cell, int w)
         {
-            cell.Append(new TableCellProperties(
-               new TableCellWidth() { Width = w.ToString(), Type = twu_dxa }));
+            (cell.TableCellProperties ??= new TableCellProperties()).Append(
+               new TableCellWidth() { Width = w.ToString(), Type = twu_dxa });
         }
         private static void Span(this TableCell cell, int count)
         {
-            cell.Append(new TableCellProperties(
-                new GridSpan() { Val = count }));
+            (cell.TableCellProperties ??= new TableCellProperties()).Append(
+                new GridSpan() { Val = count });
         }
         private static void VerticalAlignment(this TableCell cell, TableVerticalAlignmentValues Align)
         {
-            cell.Append(new TableCellProperties(
-                new TableCellVerticalAlignment() { Val = Align }));
+            (cell.TableCellProperties ??= new TableCellProperties()).Append(
+                new TableCellVerticalAlignment() { Val = Align });
         }
         /// <summary>
         /// font_size is written as a run style id, not a size in points. Span is always written, so
@@ -168,11 +168,10 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
         {
             DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph1 = new DocumentFormat.OpenXml.Wordprocessing.Paragraph();
             paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.ParagraphProperties(
+            new DocumentFormat.OpenXml.Wordprocessing.Justification() { Val = align },
             new DocumentFormat.OpenXml.Wordprocessing.ParagraphMarkRunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() { Val = font_size ?? "10" }
-            ),
-            new DocumentFormat.OpenXml.Wordprocessing.Justification() { Val = align }
-            ));
+            )));
             paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.Run(
             new DocumentFormat.OpenXml.Wordprocessing.RunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() { Val = font_size ?? "10" }
@@ -191,11 +190,10 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
         {
             DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph1 = new DocumentFormat.OpenXml.Wordprocessing.Paragraph();
             paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.ParagraphProperties(
+            new DocumentFormat.OpenXml.Wordprocessing.Justification() { Val = text_row.Align },
             new DocumentFormat.OpenXml.Wordprocessing.ParagraphMarkRunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() {Val = text_row.Font_size }
-            ),
-            new DocumentFormat.OpenXml.Wordprocessing.Justification() { Val = text_row.Align }
-            ));
+            )));
             paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.Run(
             new DocumentFormat.OpenXml.Wordprocessing.RunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() { Val = text_row.Font_size }

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using System.Drawing;
+using System.Windows.Media;
 using System.Windows;
 
 // ReSharper disable once CheckNamespace

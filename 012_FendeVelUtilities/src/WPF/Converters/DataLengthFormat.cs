@@ -6,7 +6,7 @@ namespace FendeVel.Utilities.WPF.Converters
 {
     public class DataLengthFormat : ValueConverter
     {
-        private static readonly string[] __Units = {"B", "kB", "MB", "GB", "TB", "EB"};
+        private static readonly string[] __Units = {"B", "kB", "MB", "GB", "TB", "PB", "EB"};
 
         public Boolean ShowUnits { get; set; } = true;
 
@@ -27,7 +27,7 @@ namespace FendeVel.Utilities.WPF.Converters
             var abs_value = Math.Abs(value);
             // Zero is special-cased because Log(0) is negative infinity. Values below 1 give a
             // negative log and are clamped to 0, so they are shown in B.
-            var idx       = Math.Min(Math.Max(0, abs_value == 0 ? 0 : (Int32) Math.Floor(Math.Log(abs_value, 1024))), __Units.Length);
+            var idx       = Math.Min(Math.Max(0, abs_value == 0 ? 0 : (Int32) Math.Floor(Math.Log(abs_value, 1024))), __Units.Length - 1);
 
             // DataValueFormat is used only when the value is shown without units. With both flags
             // off, the full value and unit are returned.

@@ -73,7 +73,7 @@ namespace FendeVel.Utilities.WPF.Extensions
             {
                 if (ScipTypes.Contains(n => n.FullName == info.PropertyType.FullName))
                     arr.Add(info.Name);
-                arr.AddRange(info.GetPropTree(ScipTypes, MemberType: MemberType));
+                else arr.AddRange(info.GetPropTree(ScipTypes, MemberType: MemberType));
             }
 
             return arr;

@@ -1,0 +1,5 @@
+namespace FendeVel.Indication.Models
+{
+    /// <summary>Событие полёта, отмечаемое на карте</summary>
+    public class EventPoint { }
+}

@@ -1,0 +1,23 @@
+// Stand-in for XAML Map Control's MapControl.MercatorTransform (MapControl.WPF package):
+// the spherical Mercator projection in degrees, as the map's tile grid uses it.
+using System;
+
+namespace MapControl
+{
+    public static class MercatorTransform
+    {
+        /// <summary>Largest latitude that the square Mercator map shows</summary>
+        public static readonly double MaxLatitude = Math.Atan(Math.Sinh(Math.PI)) / Math.PI * 180d;
+
+        /// <summary>Широта (градусы) → координата Y Меркатора (градусы)</summary>
+        public static double LatitudeToY(double latitude)
+        {
+            if (latitude <= -90d) return double.NegativeInfinity;
+            if (latitude >= 90d) return double.PositiveInfinity;
+            return Math.Log(Math.Tan((latitude + 90d) * Math.PI / 360d)) / Math.PI * 180d;
+        }
+
+        /// <summary>Координата Y Меркатора (градусы) → широта (градусы)</summary>
+        public static double YToLatitude(double y) => 90d - Math.Atan(Math.Exp(-y * Math.PI / 180d)) * 360d / Math.PI;
+    }
+}
