@@ -99,11 +99,11 @@ namespace FendeVel.ExpressCore
             if (_Parameter.Ang_Nwhl.Values.ValuesCount > 0)
                 CoordinatesClarification();
 
-            // Smoothed values are paired by index with the registered times of LatitudeSmooth, so
-            // the loop relies on that series having as many points as Latitude.
-            var time_array = _Parameter.LatitudeSmooth.Values.RegistredValues.Select(v => (float)v.Time).ToArray();
+            // Smoothed values are paired by index with the registered times of Latitude, the
+            // series they were computed from.
+            var time_array = _Parameter.Latitude.Values.RegistredValues.Select(v => (float)v.Time).ToArray();
 
-            var frequency = _Parameter.LatitudeSmooth.Frequency;
+            var frequency = _Parameter.Latitude.Frequency;
             _Parameter.LatitudeSmooth.Frequency = frequency;
             _Parameter.LongitudeSmooth.Frequency = frequency;
 
@@ -174,7 +174,7 @@ namespace FendeVel.ExpressCore
                       CoordinatesClarification();
 
                   // ReSharper disable PossibleMultipleEnumeration
-                  var time_array = _Parameter.LatitudeSmooth.Values.RegistredValues.Select(v => (float)v.Time).ToArray();
+                  var time_array = _Parameter.Latitude.Values.RegistredValues.Select(v => (float)v.Time).ToArray();
                   // ReSharper restore PossibleMultipleEnumeration
 
                   var Smooth_Latitude = _Parameter.LatitudeSmooth;

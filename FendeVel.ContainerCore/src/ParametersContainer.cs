@@ -78,9 +78,14 @@ namespace FendeVel.ContainerCore
         public Parameter this[int id] => _ByID.TryGetValue(id, out var p) ? p : EmptyParameter;
 
         /// <summary>Параметр по метке (id = 0 - любой идентификатор)</summary>
-        public Parameter GetParameterByMark(string mark, int id) =>
-            _Parameters.FirstOrDefault(p => string.Equals(p.Mark, mark, StringComparison.OrdinalIgnoreCase) && (id == 0 || p.ID == id))
-            ?? EmptyParameter;
+        public Parameter GetParameterByMark(string mark, int id)
+        {
+            var parameter = _Parameters.FirstOrDefault(p => string.Equals(p.Mark, mark, StringComparison.OrdinalIgnoreCase) && (id == 0 || p.ID == id));
+            if (parameter is null) return EmptyParameter;
+            // Параметр по метке читается сразу: вызывающий код обращается к значениям без ReadParams
+            ReadParams(parameter);
+            return parameter;
+        }
 
         #region Загрузка базы параметров
 

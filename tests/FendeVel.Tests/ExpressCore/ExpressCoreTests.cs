@@ -135,9 +135,12 @@ namespace FendeVel.Tests.ExpressCore
             Assert.InRange(algorithms.TakeoffTimeInSec, _F.Flight.LiftOff - 0.5, _F.Flight.LiftOff + 0.5);
             Assert.InRange(algorithms.LandingTimeInSec, _F.Flight.Touchdown - 0.5, _F.Flight.Touchdown + 0.5);
             Assert.InRange(algorithms.TimeOfTouchdown, _F.Flight.Touchdown - 1, _F.Flight.Touchdown + 1);
+            // Сглаженная траектория записана на отсчётах широты
+            Assert.Equal(_F.Container["Latitude"].Values.ValuesCount, _F.Container["LatitudeSmooth"].Values.ValuesCount);
 
             var quality = algorithms.GetQualityOfPiloting();
             Assert.InRange(quality.TimeOfTouchdown, _F.Flight.Touchdown - 1, _F.Flight.Touchdown + 1);
+            Assert.Equal(140, quality.Vref0, 0); // V_REF is found by its mark and read on lookup
         }
 
         [Fact]
