@@ -203,7 +203,7 @@ namespace FendeVel.Database
                 try
                 {
                     using (var db = ServiceManager.Default.GetRequired<FendeVelContext>())
-                        __Airports = db.Airports.ToArray();
+                        __Airports = db.Airports.Include(a => a.Runways).ToArray();
                 }
                 catch (Exception)
                 {
@@ -220,7 +220,7 @@ namespace FendeVel.Database
                 try
                 {
                     using (var db = ServiceManager.Default.GetRequired<FendeVelContext>())
-                        __Airports = await db.Airports.ToArrayAsync();
+                        __Airports = await db.Airports.Include(a => a.Runways).ToArrayAsync();
                 }
                 catch (Exception)
                 {
@@ -319,7 +319,7 @@ namespace FendeVel.Database
                         {
                             using (var db = ServiceManager.Default.GetRequired<FendeVelContext>())
                             {
-                                var airport_db = db.Airports.FirstOrDefault(a => a.CodeIcao == code || a.CodeIata == code);
+                                var airport_db = db.Airports.Include(a => a.Runways).FirstOrDefault(a => a.CodeIcao == code || a.CodeIata == code);
                                 if (airport_db is null) System.Diagnostics.Trace.TraceWarning("No airport found in DB with code IATA = " + code + ", ICAO = " + code);
                                 return airport_db;
                             }
@@ -359,7 +359,7 @@ namespace FendeVel.Database
                     {
                         using (var db = ServiceManager.Default.GetRequired<FendeVelContext>())
                         {
-                            var airport_db = db.Airports.FirstOrDefault(a => a.CodeIcao == CodeIcao && a.CodeIata == CodeIata);
+                            var airport_db = db.Airports.Include(a => a.Runways).FirstOrDefault(a => a.CodeIcao == CodeIcao && a.CodeIata == CodeIata);
                             if (airport_db is null) System.Diagnostics.Trace.TraceWarning("No airport found in DB with code IATA = " + CodeIata + ", ICAO = " + CodeIcao);
                             return airport_db;
                         }

@@ -15,7 +15,8 @@ using ParametersExport = FendeVel.Export.ParametersExport.ParametersExport;
 namespace FendeVel.Example
 {
     /// <summary>
-    /// Экспресс-анализ одной записи: открытие конфигурацией по умолчанию (атрибуты пишутся рядом с записью),
+    /// Экспресс-анализ одной записи: аэропорты из базы данных полётов (flights.db в папке результатов),
+    /// открытие конфигурацией по умолчанию (атрибуты пишутся рядом с записью),
     /// полёты в записи, предварительный расчёт и основные показатели, экспорт CSV и недостоверных значений (.xlsx),
     /// отчёт по полёту (.docx).
     /// </summary>
@@ -41,14 +42,18 @@ namespace FendeVel.Example
             var output = Path.GetFullPath(args.Length > 1 ? args[1] : Path.ChangeExtension(recording, null) + "_analysis");
             var name = Path.GetFileNameWithoutExtension(recording);
 
-            // Аэропорты и полосы - из Data/airports.txt рядом с программой (без базы данных)
-            AlgorithmsAirport.InitializeAirports(
-                Airport.GetAirports(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).ToArray());
+            // Аэропорты и полосы - из базы данных полётов (файл SQLite в папке результатов); пустая база
+            // заполняется из Data/airports.txt рядом с программой
+            Directory.CreateDirectory(output);
+            WELVOTECDatabase.ConnectionName = "Data Source=" + Path.Combine(output, "flights.db");
+            DatabaseServices.Register();
+            FendeVelContext.CheckAirports(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).Wait();
 
             // 1. Открытие записи конфигурацией по умолчанию
             var configuration = ExpressConfigurations.Configurations[0];
             Console.WriteLine($"Configuration: {configuration.Name}");
             Console.WriteLine($"Recording:     {recording}");
+            Console.WriteLine($"Database:      {WELVOTECDatabase.ConnectionName}");
             var failed = false;
             var container = configuration.GetContainer(recording,
                 () => { Console.WriteLine("The recording has invalid frames; continuing."); return true; },
@@ -87,7 +92,6 @@ namespace FendeVel.Example
 
             // 4. Экспорт основных параметров в CSV и недостоверных значений в .xlsx
             Console.WriteLine();
-            Directory.CreateDirectory(output);
             var csv = Path.Combine(output, name + ".csv");
             container.ExportCSVToAsync(csv, __MainParameters.Select(p => container[p]).Where(p => p != ParametersContainer.EmptyParameter), 0,
                 container.MaxSeconds, 1, DataExport.Interpolation.Linear).Wait();

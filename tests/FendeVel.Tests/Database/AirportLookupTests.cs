@@ -80,8 +80,13 @@ namespace FendeVel.Tests.Database
                     Assert.True(from_db.AirportId > 0);
                     Assert.Equal(6, from_db.Runways.Count);
 
-                    ResetAirportLookup();
+                    // Отказ БД после загрузки из неё списка аэропортов: аэропорт из списка несёт свои полосы
                     ServiceManager.Default.Register<FendeVelContext>(() => throw new InvalidOperationException("БД недоступна"));
+                    var from_list = AlgorithmsAirport.GetClosestAirport(56.7431, 60.8027);
+                    Assert.True(from_list.AirportId > 0);
+                    Assert.Equal(4, from_list.Runways.Count);
+
+                    ResetAirportLookup();
                     var from_file = AlgorithmsAirport.GetClosestAirport(lat, lon);
                     Assert.Equal("UUEE", from_file.CodeIcao);
                     Assert.Equal(0, from_file.AirportId);
