@@ -1332,10 +1332,10 @@ namespace FendeVel.ExpressCore
             return (a, current, others);
         }
 
-        /// <summary>Вычислить минимальное расстояние от траектории до порога ВПП на заключительном участке посадки</summary>
-        private double VarianceToTrajectory(Runway runway)
+        /// <summary>Вычислить минимальное расстояние от траектории до порога ВПП на участке движения по полосе перед моментом Time (отрыв или касание)</summary>
+        private double VarianceToTrajectory(Runway runway, double Time)
         {
-            var t = _Readiness.LandingTime + 8;
+            var t = Time + 8;
             var new_t = t;
 
             var gs = _Parameter.GroundSpeed;
@@ -2352,7 +2352,7 @@ namespace FendeVel.ExpressCore
                  where heading_delta < heading_precision
                  select lr).ToArray();
 
-            return lr0.Length == 0 ? null : lr0.Length == 1 ? lr0[0] : lr0.GetMin(VarianceToTrajectory);
+            return lr0.Length == 0 ? null : lr0.Length == 1 ? lr0[0] : lr0.GetMin(r => VarianceToTrajectory(r, _Readiness.LandingTime));
         }
 
         private Runway _LandingRunway;
@@ -2997,7 +2997,7 @@ namespace FendeVel.ExpressCore
                        let heading_precision = 10
                        where heading_delta < heading_precision
                        select r).ToArray();
-            return lr0.Length == 0 ? null : lr0.Length == 1 ? lr0[0] : lr0.GetMin(VarianceToTrajectory);
+            return lr0.Length == 0 ? null : lr0.Length == 1 ? lr0[0] : lr0.GetMin(r => VarianceToTrajectory(r, _Readiness.TakeoffTime));
         }
         private Runway _TakeoffRunway;
         /// <summary>ВПП взлёта</summary>

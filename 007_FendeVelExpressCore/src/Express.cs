@@ -8,7 +8,7 @@
     ...
   </Express>
 
-  Корневой элемент - Express (атрибут Name необязателен). События - элементы Event в любом месте документа
+  Корневой элемент - Express (его атрибуты не читаются). События - элементы Event в любом месте документа
   (например, сгруппированные в <Events>), с обязательными атрибутами Id (целое) и Name (строка; вместо
   атрибута допускается дочерний элемент <Name>). Повторы Id допускаются: потребители берут первое.
 */
@@ -31,17 +31,11 @@ namespace FendeVel.ExpressCore
         public int Id { get; set; }
         /// <summary>Название события</summary>
         public string Name { get; set; }
-
-        public override string ToString() => $"{Id}: {Name}";
     }
 
     /// <summary>Экспресс-данные: описания событий, привязанные к контейнеру параметров</summary>
     public class Express
     {
-        /// <summary>Имя экспресса</summary>
-        public string Name { get; set; }
-        /// <summary>Файл экспресс-данных</summary>
-        public FileInfo File { get; set; }
         /// <summary>Контейнер параметров, к которому относится экспресс</summary>
         public ParametersContainer Container { get; set; }
         /// <summary>События экспресса</summary>
@@ -57,8 +51,6 @@ namespace FendeVel.ExpressCore
             var root = XDocument.Load(File.FullName).Root;
             return new Express
             {
-                Name = (string)root?.Attribute("Name") ?? Path.GetFileNameWithoutExtension(File.Name),
-                File = File,
                 Container = Container,
                 Events = ReadEvents(root).ToArray()
             };

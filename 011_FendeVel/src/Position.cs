@@ -8,14 +8,6 @@ namespace FendeVel
     {
         /// <summary>Вся область</summary>
         full,
-        /// <summary>Левая половина</summary>
-        left,
-        /// <summary>Правая половина</summary>
-        right,
-        /// <summary>Верхняя половина</summary>
-        top,
-        /// <summary>Нижняя половина</summary>
-        bottom,
         /// <summary>Скрыт</summary>
         hidden
     }

@@ -91,6 +91,11 @@ namespace FendeVel.ContainerCore
         }
 
         public override string ToString() => Name;
+
+        /// <summary>Идентификатор - ключ параметра и между контейнерами одной базы (шаблоны экспорта, графики)</summary>
+        public override bool Equals(object obj) => obj is Parameter parameter && parameter.ID == ID;
+
+        public override int GetHashCode() => ID;
     }
 
     /// <summary>Параметр, записанный в потоке ARINC 717</summary>

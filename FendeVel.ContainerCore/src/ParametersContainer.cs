@@ -206,6 +206,7 @@ namespace FendeVel.ContainerCore
             _Phase = phase;
             DataFile = file;
             MaxSeconds = subframes;
+            Attributes = FlightAttributes.LoadAttributes(file.FullName);
             return true;
         }
 
@@ -256,7 +257,7 @@ namespace FendeVel.ContainerCore
                     {
                         case Arinc717Parameter a when IsDataFileLoaded: Decode(a); break;
                         case DerivedParameter d when d.CalculatorClass != null && IsDataFileLoaded: Calculate(d); break;
-                        case AlgorithmParameter g when _AlgorithmRequests == 0: RequestAlgorithmValue(g); break;
+                        case AlgorithmParameter g when _AlgorithmRequests == 0 && IsDataFileLoaded: RequestAlgorithmValue(g); break;
                     }
                 Progress?.Report(((i + 1) * 100 / list.Length, p.Name));
             }

@@ -47,7 +47,8 @@ namespace FendeVel.Example
             Directory.CreateDirectory(output);
             WELVOTECDatabase.ConnectionName = "Data Source=" + Path.Combine(output, "flights.db");
             DatabaseServices.Register();
-            FendeVelContext.CheckAirports(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).Wait();
+            try { FendeVelContext.CheckAirports(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).Wait(); }
+            catch (Exception e) { Console.Error.WriteLine($"Flight database unavailable ({e.GetBaseException().Message}); airports from Data/airports.txt."); }
 
             // 1. Открытие записи конфигурацией по умолчанию
             var configuration = ExpressConfigurations.Configurations[0];
@@ -71,7 +72,7 @@ namespace FendeVel.Example
 
             // 3. Предварительный расчёт и основные показатели
             var algorithms = new Algorithms(container);
-            if (!algorithms.FulfillPreliminaryCalculatons())
+            if (flights.Length == 0 || !algorithms.FulfillPreliminaryCalculatons())
             {
                 Console.Error.WriteLine("Express analysis is not possible for this recording (one flight with takeoff and landing is needed).");
                 return 1;
@@ -83,7 +84,7 @@ namespace FendeVel.Example
             Console.WriteLine($"Landing:       {AirportStr(algorithms.LandingAirport)} runway {algorithms.LandingRunway?.Name ?? "-"}  at {algorithms.LandingTimeStr} UTC, course {F(algorithms.CourseOnLanding)}°");
             Console.WriteLine($"Flight time:   {algorithms.FlightTimeStr}, block time {algorithms.BlockTimeStr}");
             Console.WriteLine($"Engines:       left {algorithms.LeftEngineStartTime} - {algorithms.LeftEngineStopTime}, right {algorithms.RightEngineStartTime} - {algorithms.RightEngineStopTime}");
-            Console.WriteLine($"Fuel, kg:      at takeoff {F(algorithms.FuelWightOnTakeoff)}, at landing {F(algorithms.FuelWeightOnLanding)}, used {F(algorithms.FuelConsumptionPerFlight)}");
+            Console.WriteLine($"Fuel, kg:      at takeoff {F(algorithms.FuelWightOnTakeoff)}, at landing {F(algorithms.FuelWeightOnLanding)}, change {F(algorithms.FuelConsumptionPerFlight)}");
             Console.WriteLine($"Weight, kg:    at takeoff {F(algorithms.AircraftWeightOnTakeoff)}, at landing {F(algorithms.AircraftWeightOnLanding)}");
             Console.WriteLine($"Landing:       touchdown at {ParametersContainer.GetTimeStr(quality.TimeOfTouchdown, 1)}, threshold height {F(algorithms.RunwayThresholdHeightOnLanding)} ft, " +
                               $"air distance {F(quality.LandingAirTrajectoryLength)} m, ny max {F(quality.Ny_max, "0.00")}, " +

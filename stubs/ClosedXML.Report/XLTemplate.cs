@@ -2,7 +2,8 @@
 // ClosedXML. Cells hold expressions in double braces: {{Name}} or {{Name.Sub}} take the value of the variable's
 // property; a workbook named range whose name is a list property of the
 // variable is repeated once per item, its first row the template row, with {{item.Name}} for the item's
-// properties. A cell that holds a single expression gets the typed value; other cells get text.
+// properties. A cell that holds a single expression gets the typed value; other cells get text. An expression
+// that cannot be evaluated gives an empty text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,23 +36,21 @@ namespace ClosedXML.Report
             _Objects.Add(value);
         }
 
-        public XLGenerateResult Generate()
+        public void Generate()
         {
-            var errors = new List<string>();
             foreach (var named in _Workbook.NamedRanges.Concat(_Workbook.Worksheets.SelectMany(sheet => sheet.NamedRanges)).ToArray())
                 if (TryGetValue(named.Name, out var list) && list is IEnumerable items and not string)
                     foreach (var range in named.Ranges.ToArray())
-                        FillList(range, items.Cast<object>().ToArray(), errors);
+                        FillList(range, items.Cast<object>().ToArray());
 
             foreach (var sheet in _Workbook.Worksheets)
                 foreach (var cell in sheet.CellsUsed().ToArray())
-                    Substitute(cell, null, errors);
-            return new XLGenerateResult(errors);
+                    Substitute(cell, null);
         }
 
         public void SaveAs(string file) => _Workbook.SaveAs(file);
 
-        private void FillList(IXLRange range, object[] items, List<string> errors)
+        private void FillList(IXLRange range, object[] items)
         {
             var sheet = range.Worksheet;
             var first_row = range.RangeAddress.FirstAddress.RowNumber;
@@ -69,10 +68,10 @@ namespace ClosedXML.Report
                 template.CopyTo(sheet.Cell(first_row + i, first_col));
             for (var i = 0; i < items.Length; i++)
                 foreach (var cell in sheet.Range(first_row + i, first_col, first_row + i, last_col).CellsUsed().ToArray())
-                    Substitute(cell, items[i], errors);
+                    Substitute(cell, items[i]);
         }
 
-        private void Substitute(IXLCell cell, object item, List<string> errors)
+        private void Substitute(IXLCell cell, object item)
         {
             if (cell.DataType != XLDataType.Text) return;
             var text = cell.GetString();
@@ -93,13 +92,13 @@ namespace ClosedXML.Report
                 }
                 else
                 {
-                    if (!TryGetValue(parts[0], out value)) { errors.Add($"{cell.Address}: unknown variable {parts[0]}"); return string.Empty; }
+                    if (!TryGetValue(parts[0], out value)) return string.Empty;
                     start = 1;
                 }
                 for (var i = start; i < parts.Length && value != null; i++)
                 {
                     var property = value.GetType().GetProperty(parts[i], BindingFlags.Public | BindingFlags.Instance);
-                    if (property is null) { errors.Add($"{cell.Address}: {value.GetType().Name} has no {parts[i]}"); return string.Empty; }
+                    if (property is null) return string.Empty;
                     value = property.GetValue(value);
                 }
                 return value;
@@ -149,13 +148,5 @@ namespace ClosedXML.Report
             value = null;
             return false;
         }
-    }
-
-    /// <summary>Result of Generate: the expressions that could not be evaluated</summary>
-    public class XLGenerateResult
-    {
-        public IReadOnlyList<string> ParsingErrors { get; }
-        public bool HasErrors => ParsingErrors.Count > 0;
-        public XLGenerateResult(IReadOnlyList<string> Errors) => ParsingErrors = Errors;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for XAML Map Control's MapControl.MapPolyline (MapControl.WPF package). A plain stand-in:
-// it keeps its locations and draws them as a line in an equirectangular view of their own extent
+// it keeps its locations and draws them as a red line in an equirectangular view of their own extent
 // (no map projection or tiles).
 using System.Collections.Generic;
 using System.Linq;
@@ -14,20 +14,8 @@ namespace MapControl
             nameof(Locations), typeof(IEnumerable<Location>), typeof(MapPolyline),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
-        public static readonly DependencyProperty StrokeProperty = DependencyProperty.Register(
-            nameof(Stroke), typeof(Brush), typeof(MapPolyline),
-            new FrameworkPropertyMetadata(Brushes.Red, FrameworkPropertyMetadataOptions.AffectsRender));
-
-        public static readonly DependencyProperty StrokeThicknessProperty = DependencyProperty.Register(
-            nameof(StrokeThickness), typeof(double), typeof(MapPolyline),
-            new FrameworkPropertyMetadata(2d, FrameworkPropertyMetadataOptions.AffectsRender));
-
         /// <summary>Точки линии</summary>
         public IEnumerable<Location> Locations { get => (IEnumerable<Location>)GetValue(LocationsProperty); set => SetValue(LocationsProperty, value); }
-
-        public Brush Stroke { get => (Brush)GetValue(StrokeProperty); set => SetValue(StrokeProperty, value); }
-
-        public double StrokeThickness { get => (double)GetValue(StrokeThicknessProperty); set => SetValue(StrokeThicknessProperty, value); }
 
         protected override void OnRender(DrawingContext dc)
         {
@@ -44,7 +32,7 @@ namespace MapControl
                 ctx.PolyLineTo(points.Skip(1).Select(ToPoint).ToList(), true, false);
             }
             geometry.Freeze();
-            dc.DrawGeometry(null, new Pen(Stroke, StrokeThickness), geometry);
+            dc.DrawGeometry(null, new Pen(Brushes.Red, 2), geometry);
         }
     }
 }

@@ -6,9 +6,6 @@ namespace MapControl
 {
     public static class MercatorTransform
     {
-        /// <summary>Largest latitude that the square Mercator map shows</summary>
-        public static readonly double MaxLatitude = Math.Atan(Math.Sinh(Math.PI)) / Math.PI * 180d;
-
         /// <summary>Широта (градусы) → координата Y Меркатора (градусы)</summary>
         public static double LatitudeToY(double latitude)
         {
@@ -16,8 +13,5 @@ namespace MapControl
             if (latitude >= 90d) return double.PositiveInfinity;
             return Math.Log(Math.Tan((latitude + 90d) * Math.PI / 360d)) / Math.PI * 180d;
         }
-
-        /// <summary>Координата Y Меркатора (градусы) → широта (градусы)</summary>
-        public static double YToLatitude(double y) => 90d - Math.Atan(Math.Exp(-y * Math.PI / 180d)) * 360d / Math.PI;
     }
 }

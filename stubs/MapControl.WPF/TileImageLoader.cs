@@ -12,8 +12,5 @@ namespace MapControl
 
         /// <summary>Минимальный срок хранения тайла в кэше</summary>
         public static TimeSpan MinimumCacheExpiration { get; set; } = TimeSpan.FromHours(1);
-
-        /// <summary>Срок хранения тайла по умолчанию</summary>
-        public static TimeSpan DefaultCacheExpiration { get; set; } = TimeSpan.FromDays(1);
     }
 }

@@ -28,27 +28,17 @@ namespace MathCore.WPF.Commands
         public static LambdaCommand<T> New<T>(Action<T> Execute) => new LambdaCommand<T>(Execute);
     }
 
-    /// <summary>A command made of an action and an optional condition</summary>
+    /// <summary>A command made of an action</summary>
     public class LambdaCommand : Command
     {
         private readonly Action _Execute;
-        private readonly Func<bool> _CanExecute;
 
-        public LambdaCommand(Action Execute, Func<bool> CanExecute = null)
-        {
-            _Execute = Execute ?? throw new ArgumentNullException(nameof(Execute));
-            _CanExecute = CanExecute;
-        }
+        public LambdaCommand(Action Execute) => _Execute = Execute ?? throw new ArgumentNullException(nameof(Execute));
 
-        public override bool CanExecute(object parameter) => _CanExecute?.Invoke() ?? true;
-
-        public override void Execute(object parameter)
-        {
-            if (CanExecute(parameter)) _Execute();
-        }
+        public override void Execute(object parameter) => _Execute();
     }
 
-    /// <summary>A command with a typed parameter</summary>
+    /// <summary>A command with a typed parameter and an optional condition</summary>
     public class LambdaCommand<T> : Command
     {
         private readonly Action<T> _Execute;

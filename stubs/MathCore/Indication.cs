@@ -4,7 +4,6 @@
 // members, each doing the real work.
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 
 namespace MathCore
 {
@@ -36,9 +35,6 @@ namespace MathCore
             this.Max = Max;
             this.MaxInclude = MaxInclude;
         }
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0}{1}; {2}{3}",
-            MinInclude ? "[" : "(", Min, Max, MaxInclude ? "]" : ")");
     }
 }
 

@@ -23,7 +23,7 @@ namespace System
         public static ObjectProperty<TValue> GetProperty<TObject, TValue>(this TObject obj, string Name) => new(obj, Name);
     }
 
-    /// <summary>A named property of one object, read and written through reflection</summary>
+    /// <summary>A named property of one object, read through reflection</summary>
     public sealed class ObjectProperty<TValue>
     {
         private readonly object _Object;
@@ -36,11 +36,7 @@ namespace System
                 ?? throw new MissingMemberException(Object.GetType().Name, Name);
         }
 
-        public TValue Value
-        {
-            get => (TValue)_Property.GetValue(_Object);
-            set => _Property.SetValue(_Object, value);
-        }
+        public TValue Value => (TValue)_Property.GetValue(_Object);
     }
 }
 

@@ -55,36 +55,21 @@ namespace Microsoft.Xaml.Behaviors
         protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 
-    /// <summary>A trigger: attached like a behavior; its actions are invoked by the derived class</summary>
+    /// <summary>A trigger: attached like a behavior</summary>
     public abstract class TriggerBase : System.Windows.Media.Animation.Animatable, IAttachedObject
     {
         private DependencyObject _AssociatedObject;
 
-        protected DependencyObject AssociatedObject => _AssociatedObject;
         DependencyObject IAttachedObject.AssociatedObject => _AssociatedObject;
-
-        /// <summary>Raised before the actions would be invoked</summary>
-        public event EventHandler<object> PreviewInvoke;
-
-        protected virtual void OnAttached() { }
-        protected virtual void OnDetaching() { }
-
-        protected void InvokeActions(object parameter) => PreviewInvoke?.Invoke(this, parameter);
 
         public void Attach(DependencyObject obj)
         {
             if (ReferenceEquals(obj, _AssociatedObject)) return;
             if (_AssociatedObject != null) throw new InvalidOperationException("Trigger is already attached to another element");
             _AssociatedObject = obj;
-            OnAttached();
         }
 
-        public void Detach()
-        {
-            if (_AssociatedObject is null) return;
-            OnDetaching();
-            _AssociatedObject = null;
-        }
+        public void Detach() => _AssociatedObject = null;
 
         protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
     }

@@ -30,9 +30,6 @@ namespace OpenXmlEx.Styles
     /// <summary>The styles of a workbook written by EasyWriter</summary>
     public class OpenXmlExStyles
     {
-        /// <summary>Index of the first style of the list given to the constructor</summary>
-        public const uint FirstCustomStyleId = 2;
-
         private readonly List<BaseOpenXmlExStyle> _Styles;
 
         public OpenXmlExStyles(IEnumerable<BaseOpenXmlExStyle> Styles) => _Styles = Styles?.ToList() ?? new List<BaseOpenXmlExStyle>();

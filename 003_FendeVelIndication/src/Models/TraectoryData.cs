@@ -26,9 +26,6 @@ namespace FendeVel.Indication.Models
         /// <summary>Время окончания траектории</summary>
         public double TimeStop { get; private set; }
 
-        /// <summary>Число узлов сетки</summary>
-        public int Count => _Latitude.Length;
-
         /// <summary>
         /// Строит траекторию по значениям параметров. Сетка идёт с шагом TimeStep от первого до
         /// последнего отсчёта широты и долготы. Высоты (барометрическая и радио) принимаются, но

@@ -19,17 +19,6 @@ namespace FendeVel.Utilities.IoC
             return this;
         }
 
-        /// <summary>Регистрация единственного экземпляра сервиса</summary>
-        public ServiceManager RegisterSingleton<T>(T Instance) where T : class
-        {
-            if (Instance is null) throw new ArgumentNullException(nameof(Instance));
-            _Services[typeof(T)] = () => Instance;
-            return this;
-        }
-
-        /// <summary>Зарегистрирован ли сервис</summary>
-        public bool IsRegistered<T>() => _Services.ContainsKey(typeof(T));
-
         /// <summary>Удаление регистрации сервиса</summary>
         public bool Unregister<T>() => _Services.TryRemove(typeof(T), out _);
 
@@ -50,9 +39,6 @@ namespace FendeVel.Utilities.IoC
         private readonly ServiceManager _Manager;
 
         public ServiceAccessor(ServiceManager Manager) => _Manager = Manager ?? throw new ArgumentNullException(nameof(Manager));
-
-        /// <summary>Сервис, либо null, если он не зарегистрирован</summary>
-        public T Service => _Manager.Get<T>();
 
         /// <summary>Сервис; если он не зарегистрирован - исключение</summary>
         public T ServiceRequired => _Manager.GetRequired<T>();

@@ -8,7 +8,7 @@ namespace MathCore.Geolocation
     public static class GPS
     {
         /// <summary>Средний радиус Земли, м</summary>
-        public const double EarthRadius = 6371000;
+        private const double EarthRadius = 6371000;
 
         private const double ToRad = Math.PI / 180;
         private const double ToDeg = 180 / Math.PI;

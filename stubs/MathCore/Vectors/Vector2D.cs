@@ -3,7 +3,7 @@
 namespace MathCore.Vectors
 {
     /// <summary>Двумерный вектор (для географических точек: X - долгота, Y - широта)</summary>
-    public readonly struct Vector2D : System.IEquatable<Vector2D>
+    public readonly struct Vector2D
     {
         /// <summary>Вектор с неопределёнными компонентами</summary>
         public static readonly Vector2D NaN = new Vector2D(double.NaN, double.NaN);
@@ -17,13 +17,5 @@ namespace MathCore.Vectors
             X = x;
             Y = y;
         }
-
-        public bool Equals(Vector2D other) => X.Equals(other.X) && Y.Equals(other.Y);
-
-        public override bool Equals(object obj) => obj is Vector2D other && Equals(other);
-
-        public override int GetHashCode() => (X, Y).GetHashCode();
-
-        public override string ToString() => $"({X}; {Y})";
     }
 }

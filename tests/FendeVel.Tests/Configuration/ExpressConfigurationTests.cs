@@ -11,7 +11,7 @@ using Xunit;
 
 namespace FendeVel.Tests.Configuration
 {
-    /// <summary>Синтетический полёт SVX → PEE; аэропорты из Data/airports.txt (как при отказе БД)</summary>
+    /// <summary>Синтетический полёт SVX → PEE; аэропорты из Data/airports.txt</summary>
     public sealed class ConfigurationFixture : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "configuration-" + Guid.NewGuid().ToString("N"));
@@ -31,6 +31,7 @@ namespace FendeVel.Tests.Configuration
         public void Dispose() => Directory.Delete(Dir, true);
     }
 
+    [Collection("AlgorithmsAirport")]
     public class ExpressConfigurationTests : IClassFixture<ConfigurationFixture>
     {
         private readonly ConfigurationFixture _F;

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace FendeVel.Tests.ExpressCore
 {
-    /// <summary>Записанный синтетический полёт SVX → PEE и аэропорты из Data/airports.txt (как при отказе БД)</summary>
+    /// <summary>Записанный синтетический полёт SVX → PEE и аэропорты из Data/airports.txt</summary>
     public sealed class ExpressCoreFixture : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "express-" + Guid.NewGuid().ToString("N"));
@@ -45,6 +45,7 @@ namespace FendeVel.Tests.ExpressCore
         public void Dispose() => Directory.Delete(Dir, true);
     }
 
+    [Collection("AlgorithmsAirport")]
     public class ExpressCoreTests : IClassFixture<ExpressCoreFixture>
     {
         private readonly ExpressCoreFixture _F;
@@ -130,6 +131,7 @@ namespace FendeVel.Tests.ExpressCore
 
             Assert.Equal("SVX", algorithms.TakeoffAirport?.CodeIata);
             Assert.Equal("PEE", algorithms.LandingAirport?.CodeIata);
+            Assert.Equal(SyntheticFlight.Airfield.First.RunwayName, algorithms.TakeoffRunway?.Name);
             Assert.Equal(SyntheticFlight.Airfield.Second.RunwayName, algorithms.LandingRunway?.Name);
             Assert.InRange(algorithms.SecTakeoffBegin, _F.Flight.RunStart - 0.5, _F.Flight.RunStart + 0.5);
             Assert.InRange(algorithms.TakeoffTimeInSec, _F.Flight.LiftOff - 0.5, _F.Flight.LiftOff + 0.5);
@@ -161,11 +163,13 @@ namespace FendeVel.Tests.ExpressCore
         }
 
         [Fact]
-        public void MeteoAlgorithm_GivesWindSpeedInMetresPerSecond()
+        public void MeteoAlgorithm_GivesWindSpeedInMetresPerSecondAndPressureInHectopascals()
         {
             Assert.True(_F.Algorithms.FulfillPreliminaryCalculatons());
             // Записан ветер 10 уз: 10 * 1.852 / 3.6 м/с
             Assert.Equal(10 * 1.852 / 3.6, _F.Algorithms.MeteoAlgorithm(TableAlgorithmMoment.Landing, MeteoParameter.WindSpeed), 3);
+            // Статическое давление записано в кгс/м², алгоритм даёт гПа (около 1000 гПа у земли)
+            Assert.InRange(_F.Algorithms.MeteoAlgorithm(TableAlgorithmMoment.Takeoff, MeteoParameter.Pressure), 900, 1013.25);
         }
 
         [Fact]

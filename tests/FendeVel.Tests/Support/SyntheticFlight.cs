@@ -196,7 +196,7 @@ namespace FendeVel.Tests.Support
                 ["V2"] = t => 150,
                 ["V_REF"] = t => 140,
                 ["Selected_Baro_Pressure_L"] = t => 1013,
-                ["Static_Pressure"] = Of((f, s, t) => 1013.25 * Math.Pow(1 - 2.25577e-5 * s.Altitude, 5.25588)),
+                ["Static_Pressure"] = Of((f, s, t) => 1013.25 * Math.Pow(1 - 2.25577e-5 * s.Altitude, 5.25588) * 100 / 9.80665),
                 ["Ambient_Temperature"] = Of((f, s, t) => 15 - 0.0065 * s.Altitude),
                 ["Total_Air_Temperature"] = Of((f, s, t) => 15 - 0.0065 * s.Altitude + s.Speed * s.Speed / 2010),
                 ["Wind_Direction"] = t => 270,

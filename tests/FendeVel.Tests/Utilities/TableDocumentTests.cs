@@ -7,7 +7,7 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using FendeVel.Utilities.Document;
 using Xunit;
 
-namespace FendeVel.Tests.Reports
+namespace FendeVel.Tests.Utilities
 {
     public class TableDocumentTests
     {
