@@ -245,23 +245,7 @@ namespace FendeVel.Database
                     if (string.IsNullOrEmpty(airport_info)) continue;
                     var vals = airport_info.Split('|');
                     if (vals.Length <= 15) continue;
-                    yield return new Airport
-                    {
-                        CodeIata = vals[0],
-                        CodeIcao = vals[1],
-                        Longitude = vals[2].ToDoubleSafe(),
-                        Latitude = vals[3].ToDoubleSafe(),
-                        NameRus = vals[4],
-                        NameEng = vals[5],
-                        CityRus = vals[6],
-                        CityEng = vals[7],
-                        CountryRus = vals[9],
-                        CountryEng = vals[10],
-                        CountryIso = vals[11],
-                        TransitionAltitude = vals[13].ToDoubleSafe(),
-                        TransitionLevel = vals[14].ToDoubleSafe(),
-                        RunwayElevation = vals[15].ToDoubleSafe(),
-                    };
+                    yield return Airport.Parse(vals);
                 }
             }
         }
@@ -285,23 +269,7 @@ namespace FendeVel.Database
                     if (string.IsNullOrEmpty(airport_info)) continue;
                     var vals = airport_info.Split('|');
                     if (vals.Length <= 15) continue;
-                    result.Add(new Airport
-                    {
-                        CodeIata = vals[0],
-                        CodeIcao = vals[1],
-                        Longitude = vals[2].ToDoubleSafe(),
-                        Latitude = vals[3].ToDoubleSafe(),
-                        NameRus = vals[4],
-                        NameEng = vals[5],
-                        CityRus = vals[6],
-                        CityEng = vals[7],
-                        CountryRus = vals[9],
-                        CountryEng = vals[10],
-                        CountryIso = vals[11],
-                        TransitionAltitude = vals[13].ToDoubleSafe(),
-                        TransitionLevel = vals[14].ToDoubleSafe(),
-                        RunwayElevation = vals[15].ToDoubleSafe(),
-                    });
+                    result.Add(Airport.Parse(vals));
                 }
                 return result.ToArray();
             }

@@ -4,41 +4,12 @@ using System.Globalization;
 namespace FendeVel.Utilities.Commands
 {
     /// <summary>Команда из делегатов</summary>
-    public class LambdaCommand : Command
+    public class LambdaCommand : LambdaCommand<object>
     {
-        private readonly Action<object> _Execute;
-        private readonly Func<object, bool> _CanExecute;
-
-        private bool _IsCanExecute = true;
-
-        /// <summary>Разрешение на выполнение, задаваемое извне</summary>
-        public bool IsCanExecute
-        {
-            get => _IsCanExecute;
-            set
-            {
-                if (_IsCanExecute == value) return;
-                _IsCanExecute = value;
-                OnCanExecuteChanged();
-            }
-        }
-
         public LambdaCommand(Action Execute, Func<bool> CanExecute = null)
             : this(_ => Execute(), CanExecute is null ? null : _ => CanExecute()) { if (Execute is null) throw new ArgumentNullException(nameof(Execute)); }
 
-        public LambdaCommand(Action<object> Execute, Func<object, bool> CanExecute = null)
-        {
-            _Execute = Execute ?? throw new ArgumentNullException(nameof(Execute));
-            _CanExecute = CanExecute;
-        }
-
-        public override bool CanExecute(object parameter) => _IsCanExecute && (_CanExecute?.Invoke(parameter) ?? true);
-
-        public override void Execute(object parameter)
-        {
-            if (!CanExecute(parameter)) return;
-            _Execute(parameter);
-        }
+        public LambdaCommand(Action<object> Execute, Func<object, bool> CanExecute = null) : base(Execute, CanExecute) { }
     }
 
     /// <summary>Команда из делегатов с типизированным параметром</summary>
