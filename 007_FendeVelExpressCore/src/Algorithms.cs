@@ -383,8 +383,10 @@ namespace FendeVel.ExpressCore
             var flight_no = !string.IsNullOrEmpty(attributes.FlightNo);
             var airport_departure_id = !string.IsNullOrEmpty(attributes.AirportDepartureID);
             var airport_destination_id = !string.IsNullOrEmpty(attributes.AirportDestinationID);
+            var takeoff_transition_altitude = attributes.TakeoffTransitionAltitude.HasValue;
             var landing_transition_altitude = attributes.LandingTransitionAltitude.HasValue;
             var takeoff_airport_elevation = attributes.TakeoffAirportElevation.HasValue;
+            var landing_airport_elevation = attributes.LandingAirportElevation.HasValue;
             var landing_runway_lattitude = attributes.LandingRunwayLattitude.HasValue;
             var landing_runway_longitude = attributes.LandingRunwayLongitude.HasValue;
 
@@ -405,9 +407,7 @@ namespace FendeVel.ExpressCore
                     attributes.AirportDepartureICAO = takeoff_airport.CodeIcao;
                 }
 
-                // The landing transition-altitude flag also decides whether the takeoff transition
-                // fields are filled.
-                if (!landing_transition_altitude)
+                if (!takeoff_transition_altitude)
                 {
                     attributes.TakeoffTransitionAltitude = takeoff_airport.TransitionAltitude;
                     attributes.TakeoffTransitionLevel = takeoff_airport.TransitionLevel;
@@ -433,14 +433,12 @@ namespace FendeVel.ExpressCore
                 attributes.LandingTransitionLevel = landing_airport.TransitionLevel;
             }
 
-            // The takeoff elevation flag decides whether the landing elevation is filled.
-            if (!takeoff_airport_elevation)
+            if (!landing_airport_elevation)
                 attributes.LandingAirportElevation = landing_airport.RunwayElevation;
 
-            // When both runway coordinates were already given, returns false even though the other
-            // fields may have been filled.
+            // Runway coordinates that were already given are kept; nothing else is left to fill.
             if (landing_runway_lattitude && landing_runway_longitude)
-                return false;
+                return true;
 
             var landing_runway = LandingRunway;
             if (landing_runway != null)
@@ -469,8 +467,10 @@ namespace FendeVel.ExpressCore
             var flight_no = !string.IsNullOrEmpty(attributes.FlightNo);
             var airport_departure_id = !string.IsNullOrEmpty(attributes.AirportDepartureID);
             var airport_destination_id = !string.IsNullOrEmpty(attributes.AirportDestinationID);
+            var takeoff_transition_altitude = attributes.TakeoffTransitionAltitude.HasValue;
             var landing_transition_altitude = attributes.LandingTransitionAltitude.HasValue;
             var takeoff_airport_elevation = attributes.TakeoffAirportElevation.HasValue;
+            var landing_airport_elevation = attributes.LandingAirportElevation.HasValue;
             var landing_runway_lattitude = attributes.LandingRunwayLattitude.HasValue;
             var landing_runway_longitude = attributes.LandingRunwayLongitude.HasValue;
 
@@ -489,7 +489,7 @@ namespace FendeVel.ExpressCore
                     attributes.AirportDepartureICAO = takeoff_airport.CodeIcao;
                 }
 
-                if (!landing_transition_altitude)
+                if (!takeoff_transition_altitude)
                 {
                     attributes.TakeoffTransitionAltitude = takeoff_airport.TransitionAltitude;
                     attributes.TakeoffTransitionLevel = takeoff_airport.TransitionLevel;
@@ -515,7 +515,7 @@ namespace FendeVel.ExpressCore
                     attributes.LandingTransitionLevel = landing_airport.TransitionLevel;
                 }
 
-                if (!takeoff_airport_elevation)
+                if (!landing_airport_elevation)
                     attributes.LandingAirportElevation = landing_airport.RunwayElevation;
 
                 if (!landing_runway_lattitude || !landing_runway_longitude)
@@ -607,8 +607,8 @@ namespace FendeVel.ExpressCore
         /// <summary>
         /// Double integration of nx. Speed starts from ground speed converted from knots and
         /// projected onto the horizontal by the cosine of the flight path angle. Each step adds the
-        /// trapezoid of two nx samples to the speed. The path is the trapezoid sum of speeds times
-        /// dt/2.
+        /// trapezoid of two nx samples, times g (nx is in g), to the speed. The path is the
+        /// trapezoid sum of speeds times dt/2.
         /// </summary>
         private double PathLengthByAccelerationIntegration(double TimeBegin, double TimeEnd)
         {
@@ -628,7 +628,7 @@ namespace FendeVel.ExpressCore
             {
                 // The left operand reads start_speed before the assignment inside the parentheses
                 // updates it, so each term is the sum of the old and new speed.
-                Path += start_speed + (start_speed += ((float)Values[i] + (float)Values[i + 1]) * __dt05);
+                Path += start_speed + (start_speed += ((float)Values[i] + (float)Values[i + 1]) * __dt05 * 9.80665);
             }
 
             return Path * dt / 2;
@@ -762,7 +762,7 @@ namespace FendeVel.ExpressCore
         private double TimeMeteoLanding
         {
             // Walks back from landing to the first moment 200 above the landing baro altitude.
-            // Falls back to TakeoffTime once more than 600 s before landing.
+            // Falls back to LandingTime once more than 600 s before landing.
             get
             {
                 if (_TimeMeteoLanding != null) return _TimeMeteoLanding.Value;
@@ -774,7 +774,7 @@ namespace FendeVel.ExpressCore
                 var tMin = LandingTime;
 
                 while (baro_altitude[tMin] - DPBeg < 200)
-                    if (tMin < LandingTime - 600) return (_TimeMeteoLanding = _Readiness.TakeoffTime).Value;
+                    if (tMin < LandingTime - 600) return (_TimeMeteoLanding = LandingTime).Value;
                     else tMin -= __dt;
 
                 return (_TimeMeteoLanding = tMin).Value;
@@ -2347,7 +2347,7 @@ namespace FendeVel.ExpressCore
 
             var lr0 =
                 (from lr in runways
-                 let heading_delta = Math.Abs(lr.Heading - heading_pos)
+                 let heading_delta = Math.Abs(Math.IEEERemainder(lr.Heading - heading_pos, 360))
                  let heading_precision = 10
                  where heading_delta < heading_precision
                  select lr).ToArray();
@@ -2993,7 +2993,7 @@ namespace FendeVel.ExpressCore
             var heading_pos = CourseOnTakeoff;
 
             var lr0 = (from r in runways
-                       let heading_delta = Math.Abs(r.Heading - heading_pos)
+                       let heading_delta = Math.Abs(Math.IEEERemainder(r.Heading - heading_pos, 360))
                        let heading_precision = 10
                        where heading_delta < heading_precision
                        select r).ToArray();

@@ -72,6 +72,33 @@ namespace FendeVel.Tests.Configuration
             Assert.Equal(distance * Math.Tan(3 * Math.PI / 180) / 0.3048, double.Parse(attr["landing_runway_threshold_flight_height"], CultureInfo.InvariantCulture), 5d);
         }
 
+        [Fact]
+        public async System.Threading.Tasks.Task GetContainer_SyncAndAsync_KeepGivenAttributes_FillEachEmptyOne_WriteLandingKeys()
+        {
+            foreach (var sync in new[] { true, false })
+            {
+                var file = Path.Combine(_F.Dir, $"flight-given-{sync}.dat");
+                File.Copy(_F.FlightFile, file);
+                var given = FlightAttributes.LoadAttributes(file);
+                given.LandingTransitionAltitude = 4000;
+                given.TakeoffAirportElevation = 700;
+                given.LandingRunwayLattitude = 57.9;
+                given.LandingRunwayLongitude = 56.0;
+                given.SaveAttributes();
+
+                if (sync) Default.GetContainer(file, () => false, null, null);
+                else await Default.GetContainerAsync(file, () => false);
+
+                var attr = FlightAttributes.LoadAttributes(file);
+                Assert.Equal(4000, attr.LandingTransitionAltitude);
+                Assert.Equal(700, attr.TakeoffAirportElevation);
+                Assert.Equal(57.9, attr.LandingRunwayLattitude);
+                Assert.Equal(AlgorithmsAirport.GetAirportByID("SVX", "USSS").TransitionAltitude, attr.TakeoffTransitionAltitude);
+                Assert.Equal(AlgorithmsAirport.GetAirportByID("PEE", "USPP").RunwayElevation, attr.LandingAirportElevation);
+                Assert.Equal(_F.Flight.Options.Landing.RunwayName, attr["landing_runway"]);
+            }
+        }
+
         private sealed class Reports<T> : IProgress<T>
         {
             public readonly List<T> Values = new List<T>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -146,6 +147,54 @@ namespace FendeVel.Tests.ExpressCore
         }
 
         [Fact]
+        public void RunwayChoice_TakesHeadingDifferenceTheShortWayRound()
+        {
+            // Полосы 36 в 1,1 км к югу от контрольных точек облетаются курсом 359°, в списке аэропортов их курс 1°
+            SyntheticFlight.Airfield North(SyntheticFlight.Airfield a)
+            {
+                a.RunwayName = "36";
+                a.RunwayHeading = 359;
+                a.RunwayLatitude = a.Latitude - 0.01;
+                a.RunwayLongitude = a.Longitude;
+                return a;
+            }
+            var path = Path_("north.dat");
+            SyntheticFlight.Write(path, new SyntheticFlight.Options { Takeoff = North(SyntheticFlight.Airfield.First), Landing = North(SyntheticFlight.Airfield.Second) });
+            var airports = Airport.GetAirports(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).ToArray();
+            foreach (var airport in airports.Where(a => a.CodeIata == "SVX" || a.CodeIata == "PEE"))
+                airport.Runways = new List<Runway> { new Runway { Name = "36", Heading = 1, Latitude = airport.Latitude - 0.01, Longitude = airport.Longitude, Airport = airport } };
+            AlgorithmsAirport.InitializeAirports(airports);
+
+            var algorithms = new Algorithms(ExpressCoreFixture.Load(path));
+
+            Assert.True(algorithms.FulfillPreliminaryCalculatons());
+            Assert.Equal(359, algorithms.CourseOnTakeoff);
+            Assert.Equal("36", algorithms.TakeoffRunway?.Name);
+            Assert.Equal("36", algorithms.LandingRunway?.Name);
+        }
+
+        [Fact]
+        public void LandingAirDistance_IntegratesNxInG()
+        {
+            Assert.True(_F.Algorithms.FulfillPreliminaryCalculatons());
+            var quality = _F.Algorithms.GetQualityOfPiloting();
+            // Копия записи: nx = -0.05 g в течение 2 с до прохода 10 фут
+            var options = new SyntheticFlight.Options();
+            options.Recorded["nx"] = (f, s, t) => t > quality.Time10 - 2 && t <= quality.Time10 ? -0.05 : s.Nx;
+            var path = Path_("braking.dat");
+            SyntheticFlight.Write(path, options);
+
+            var algorithms = new Algorithms(ExpressCoreFixture.Load(path));
+            Assert.True(algorithms.FulfillPreliminaryCalculatons());
+            var braking = algorithms.GetQualityOfPiloting();
+
+            Assert.Equal(quality.TimeOfTouchdown, braking.TimeOfTouchdown);
+            // Потеря скорости 0.05 * 9.80665 м/с² растёт 2 с, затем держится до касания
+            var loss = 0.05 * 9.80665 * (2 * 2 / 2.0 + 2 * (quality.TimeOfTouchdown - quality.Time10));
+            Assert.InRange(quality.LandingAirTrajectoryLength - braking.LandingAirTrajectoryLength, loss * 0.9, loss * 1.1);
+        }
+
+        [Fact]
         public void FillEmptyAttributes_FillsDateFlightNumberAirportsAndElevations()
         {
             var attributes = FlightAttributes.LoadAttributes(Path_("attributes.dat"));
@@ -170,6 +219,21 @@ namespace FendeVel.Tests.ExpressCore
             Assert.Equal(10 * 1.852 / 3.6, _F.Algorithms.MeteoAlgorithm(TableAlgorithmMoment.Landing, MeteoParameter.WindSpeed), 3);
             // Статическое давление записано в кгс/м², алгоритм даёт гПа (около 1000 гПа у земли)
             Assert.InRange(_F.Algorithms.MeteoAlgorithm(TableAlgorithmMoment.Takeoff, MeteoParameter.Pressure), 900, 1013.25);
+        }
+
+        [Fact]
+        public void MeteoAlgorithm_LowApproach_ReadsLandingWindAtLanding()
+        {
+            // Полёт PEE → SVX на 100 фут над SVX: за 600 с до посадки нет момента на 200 выше неё; ветер 30 уз со второй половины полёта
+            var options = new SyntheticFlight.Options { Takeoff = SyntheticFlight.Airfield.Second, Landing = SyntheticFlight.Airfield.First, CruiseHeight = 100 };
+            options.Recorded["Wind_Speed"] = (f, s, t) => t - f.Start < f.Duration / 2 ? 10 : 30;
+            var path = Path_("low.dat");
+            SyntheticFlight.Write(path, options);
+            var algorithms = new Algorithms(ExpressCoreFixture.Load(path));
+
+            Assert.True(algorithms.FulfillPreliminaryCalculatons());
+            Assert.Equal(10 * 1.852 / 3.6, algorithms.MeteoAlgorithm(TableAlgorithmMoment.Takeoff, MeteoParameter.WindSpeed), 3);
+            Assert.Equal(30 * 1.852 / 3.6, algorithms.MeteoAlgorithm(TableAlgorithmMoment.Landing, MeteoParameter.WindSpeed), 3);
         }
 
         [Fact]

@@ -68,6 +68,8 @@ namespace FendeVel.Tests.Support
             public double DryWeight { get; set; } = 40000;
             /// <summary>Крейсерская высота над наиболее высоким аэродромом, фут</summary>
             public double CruiseHeight { get; set; } = 10000;
+            /// <summary>Записываемые значения сигналов полёта взамен расчётных: (полёт, расчётное состояние, время записи) → значение</summary>
+            internal Dictionary<string, Func<Flight, State, double, double>> Recorded { get; } = new Dictionary<string, Func<Flight, State, double, double>>();
         }
 
         /// <summary>Сгенерированный полёт: моменты в секундах от начала записи и значения сигналов</summary>
@@ -207,6 +209,15 @@ namespace FendeVel.Tests.Support
                 var n = i;
                 if (n < 8) values["Flight_Num" + (n + 1)] = Of((f, s, t) => n < f.Options.FlightNumber.Length ? f.Options.FlightNumber[n] : ' ');
                 values["Tail_Num" + (n + 1)] = Of((f, s, t) => n < f.Options.TailNumber.Length ? f.Options.TailNumber[n] : ' ');
+            }
+            foreach (var name in Flights.SelectMany(o => o.Recorded.Keys).Distinct().ToArray())
+            {
+                var simulated = values[name];
+                values[name] = t =>
+                {
+                    var f = FlightAt(t);
+                    return f.Options.Recorded.TryGetValue(name, out var value) ? value(f, f.At(t), t) : simulated(t);
+                };
             }
             Arinc717RecordingWriter.Write(FilePath, DatabaseFile, seconds, values);
             return flights;
@@ -351,7 +362,7 @@ namespace FendeVel.Tests.Support
                             for (var i = wp; i < 2; i++) remaining += Distance(route[i].Lat, route[i].Lon, route[i + 1].Lat, route[i + 1].Lon);
 
                             var height_a = s.Altitude - elev_a;
-                            if (height_a > 1500 * __Ft || wp > 0)
+                            if (height_a > Math.Min(1500 * __Ft, (cruise - elev_a) / 2) || wp > 0)
                                 s.Heading = Turn(s.Heading, Bearing(s.Lat, s.Lon, target.Lat, target.Lon), 3);
 
                             var speed = remaining > 60000 ? height_a < 3000 * __Ft ? climb : cruise_speed : approach;
