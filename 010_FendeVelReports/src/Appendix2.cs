@@ -160,7 +160,7 @@ namespace FendeVel.Reports
                 )
               ),
               new Criteria(
-                r => r.RollAngle_max,
+                r => Math.Abs(r.RollAngle_max),
                 y => y >= 0 && y <= 3 ? 1 : y <= 5 ? 2 : 3,
                 Resources.RollAngle_maxCriteriaDescription,
                 Resources.RollAngle_maxCriteriaWarning,

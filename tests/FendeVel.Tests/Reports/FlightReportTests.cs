@@ -39,7 +39,7 @@ namespace FendeVel.Tests.Reports
             Vpr0 = 265,                         // +15 -> 2
             Ny_max = 1.7,                       // 3
             PitchAngle_max = double.NaN,        // not rated: no row
-            RollAngle_max = 3,                  // 1
+            RollAngle_max = -3,                 // |.| = 3 -> 1
         };
 
         private static void AssertValid(WordprocessingDocument doc)
