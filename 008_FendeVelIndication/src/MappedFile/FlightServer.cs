@@ -319,7 +319,7 @@ namespace FendeVel.Indication.MappedFile
 		}
 
 		/// <summary>
-		/// Writes the trajectory block: an 8-byte total size, then 32 bytes per point (time,
+		/// Writes the trajectory block: the 8-byte length of the points, then 32 bytes per point (time,
 		/// latitude, longitude, altitude as doubles). For example, 3 points give 32*3+8 = 104
 		/// bytes. An empty array still gives an 8-byte block that holds only the size.
 		/// </summary>
@@ -337,8 +337,9 @@ namespace FendeVel.Indication.MappedFile
 
 			using var TrajectoryWriter = new BinaryWriter(_Trajectory.CreateViewStream(0L, Size));
 
-			// The size is written as a long so it fills exactly the 8-byte prefix counted in Size.
-			TrajectoryWriter.Write((long) Size);
+			// The points' length, as the reader reads it, is written as a long so it fills exactly
+			// the 8-byte prefix counted in Size.
+			TrajectoryWriter.Write((long) (Size - 8));
 
 			// The field order inside each point is part of the layout readers rely on.
 			foreach (var (Time, Latitude, Longitude, Altitude) in Points)

@@ -1,3 +1,4 @@
+using System.IO.MemoryMappedFiles;
 using System.Linq;
 using FendeVel.Indication.MappedFile;
 using Xunit;
@@ -26,6 +27,9 @@ namespace FendeVel.Tests.Indication
             var trajectory = client.GetTrajectory().ToArray();
             Assert.Equal(2, trajectory.Length);
             Assert.Equal((1d, 55.91, 37.41, 180d), trajectory[1]);
+            // Читатель отображает столько байт за 8-байтным префиксом, сколько в нём записано
+            using (var map = MemoryMappedFile.OpenExisting("FendeVelTestFlight/Trajectory"))
+                Assert.Equal(2 * 32, map.CreateViewAccessor(0, 8).ReadInt64(0));
 
             server.LatitudeValue = 56.0;
             Assert.Equal(56.0, client.LatitudeValue);
