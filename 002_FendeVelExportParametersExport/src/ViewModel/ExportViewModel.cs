@@ -871,7 +871,7 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                         Cancel.ThrowIfCancellationRequested();
                         // The cell text is formatted under the current culture, so a decimal comma
                         // is swapped for a point to keep the Number cells readable.
-                        writer.AddCell(t.ToString("#.####").Replace(',', '.'), 1, y, TABLE_STYLE_ID, CellValues.Number);
+                        writer.AddCell(t.ToString("0.####").Replace(',', '.'), 1, y, TABLE_STYLE_ID, CellValues.Number);
                         // GetTimeStr takes t by reference, so the time column and the parameter
                         // cells below read t as GetTimeStr leaves it.
                         writer.AddCell(Container.GetTimeStr(ref t, ref UTC), 2, y, TABLE_STYLE_ID);

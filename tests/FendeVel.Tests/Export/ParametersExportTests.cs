@@ -50,7 +50,7 @@ namespace FendeVel.Tests.Export
 
         public void Dispose() => Directory.Delete(_Dir, true);
 
-        private static Dictionary<string, string> ReadSheet(string file, string sheet, out string[] sheets)
+        internal static Dictionary<string, string> ReadSheet(string file, string sheet, out string[] sheets)
         {
             using var doc = SpreadsheetDocument.Open(file, false);
             var all = doc.WorkbookPart.Workbook.Sheets.Elements<Sheet>().ToArray();
@@ -136,6 +136,7 @@ namespace FendeVel.Tests.Export
             var cells = ReadSheet(file, "Data", out var sheets);
             Assert.Equal(new[] { "Data", "Info" }, sheets);
             Assert.Equal("Speed(kt):|Temp(C):", cells["C1"] + "|" + cells["D1"]);
+            Assert.Equal("0", cells["A2"]);
             Assert.Equal("1|5|20", cells["A3"] + "|" + cells["C3"] + "|" + cells["D3"]);
             Assert.Equal("4", cells["A6"]);
             Assert.False(cells.ContainsKey("A7"));
