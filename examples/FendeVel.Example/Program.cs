@@ -91,8 +91,12 @@ namespace FendeVel.Example
                               $"Vpr50/Vref50 {F(quality.Vpr50)}/{F(quality.Vref50)}, Vpr0/Vref0 {F(quality.Vpr0)}/{F(quality.Vref0)}, " +
                               $"pitch max {F(quality.PitchAngle_max, "0.0")}°, roll max {F(quality.RollAngle_max, "0.0")}°, nose gear delay {F(quality.DelayTouchTheNoseGear, "0.0")} s");
 
-            // 4. Экспорт основных параметров в CSV и недостоверных значений в .xlsx
+            // 4. Экспорт основных параметров в CSV и недостоверных значений в .xlsx; бортовой номер листа Info - из записи,
+            // если атрибуты его не содержат
             Console.WriteLine();
+            var flight = flights.FirstOrDefault();
+            if (string.IsNullOrEmpty(container.Attributes.AirplaneID))
+                container.Attributes.AirplaneID = flight?.TailNumber;
             var csv = Path.Combine(output, name + ".csv");
             container.ExportCSVToAsync(csv, __MainParameters.Select(p => container[p]).Where(p => p != ParametersContainer.EmptyParameter), 0,
                 container.MaxSeconds, 1, DataExport.Interpolation.Linear).Wait();
@@ -102,7 +106,6 @@ namespace FendeVel.Example
             Console.WriteLine($"Invalid values:{xlsx}");
 
             // 5. Отчёт по полёту
-            var flight = flights.FirstOrDefault();
             var report = new FlightReport
             {
                 AirplaneID = flight?.TailNumber,
