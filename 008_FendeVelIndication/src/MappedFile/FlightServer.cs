@@ -319,9 +319,9 @@ namespace FendeVel.Indication.MappedFile
 		}
 
 		/// <summary>
-		/// Writes the trajectory block: the 8-byte length of the points, then 32 bytes per point (time,
-		/// latitude, longitude, altitude as doubles). For example, 3 points give 32*3+8 = 104
-		/// bytes. An empty array still gives an 8-byte block that holds only the size.
+		/// Writes the trajectory block: the 8-byte length of the points, then 32 bytes per point
+		/// (time, latitude, longitude, altitude as doubles). For example, 3 points give 32*3+8 = 104
+		/// bytes. An empty array still gives an 8-byte block that holds only the length 0.
 		/// </summary>
 		public void SetTrajectory((double Time, double Latitude, double Longitude, double Altitude)[] Points)
 		{

@@ -6,6 +6,7 @@ using System.Linq;
 using FendeVel.Configuration;
 using FendeVel.ContainerCore;
 using FendeVel.Database;
+using FendeVel.Tests.ExpressCore;
 using FendeVel.Tests.Support;
 using Xunit;
 
@@ -25,9 +26,6 @@ namespace FendeVel.Tests.Configuration
             Flight = SyntheticFlight.Write(FlightFile);
         }
 
-        public static void UseAirportsFile() => AlgorithmsAirport.InitializeAirports(
-            Airport.GetAirports(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).ToArray());
-
         public void Dispose() => Directory.Delete(Dir, true);
     }
 
@@ -40,7 +38,7 @@ namespace FendeVel.Tests.Configuration
         public ExpressConfigurationTests(ConfigurationFixture Fixture)
         {
             _F = Fixture;
-            ConfigurationFixture.UseAirportsFile();
+            ExpressCoreFixture.UseAirportsFile();
         }
 
         private static double[] LatLon(string s) => s.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();

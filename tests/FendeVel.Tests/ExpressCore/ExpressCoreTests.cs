@@ -30,8 +30,10 @@ namespace FendeVel.Tests.ExpressCore
         }
 
         /// <summary>Аэропорты с полосами из файла, которым AlgorithmsAirport пользуется без базы данных</summary>
-        public static void UseAirportsFile() => AlgorithmsAirport.InitializeAirports(
-            Airport.GetAirports(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).ToArray());
+        public static void UseAirportsFile() => AlgorithmsAirport.InitializeAirports(Airports());
+
+        /// <summary>Аэропорты с полосами из Data/airports.txt</summary>
+        public static Airport[] Airports() => Airport.GetAirports(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).ToArray();
 
         /// <summary>Контейнер базы по умолчанию с загруженной записью; начальная центровка в атрибутах - 25 % САХ</summary>
         public static ParametersContainer Load(string path)
@@ -160,7 +162,7 @@ namespace FendeVel.Tests.ExpressCore
             }
             var path = Path_("north.dat");
             SyntheticFlight.Write(path, new SyntheticFlight.Options { Takeoff = North(SyntheticFlight.Airfield.First), Landing = North(SyntheticFlight.Airfield.Second) });
-            var airports = Airport.GetAirports(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "airports.txt")).ToArray();
+            var airports = ExpressCoreFixture.Airports();
             foreach (var airport in airports.Where(a => a.CodeIata == "SVX" || a.CodeIata == "PEE"))
                 airport.Runways = new List<Runway> { new Runway { Name = "36", Heading = 1, Latitude = airport.Latitude - 0.01, Longitude = airport.Longitude, Airport = airport } };
             AlgorithmsAirport.InitializeAirports(airports);
