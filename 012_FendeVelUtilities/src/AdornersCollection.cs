@@ -7,10 +7,12 @@ namespace FendeVel.Utilities
    public class AdornersCollection : FreezableCollection<ElementAdorner>
    {
       private UIElement f_AdornedElement;
+      // The members as of the last change: a Reset (from Clear) carries no removed items.
+      private ElementAdorner[] f_Items = { };
 
       /// <summary>
-      /// Keeps each member adorner bound to the current element as items are added, removed or
-      /// replaced.
+      /// Keeps each member adorner bound to the current element as items are added, removed,
+      /// replaced or cleared.
       /// </summary>
       public AdornersCollection()
       {
@@ -40,18 +42,21 @@ namespace FendeVel.Utilities
                foreach (ElementAdorner f in e.NewItems) f.SetAdornedElement(f_AdornedElement);
                foreach (ElementAdorner f in e.OldItems) f.SetAdornedElement(null);
                break;
+            case NotifyCollectionChangedAction.Reset:
+               foreach (var f in f_Items) f.SetAdornedElement(null);
+               break;
          }
+         f_Items = this.ToArray();
       }
 
       /// <summary>
-      /// The copy targets the same element and holds clones of the adorners. SetElement runs before
-      /// AddItems, so each added clone attaches through OnCollectionChanged.
+      /// The copy targets the same element; the base copy step then fills it with clones of the
+      /// adorners, each attaching itself as it is cloned (see CornerCircleElementAdorner).
       /// </summary>
       protected override Freezable CreateInstanceCore()
       {
          var result = new AdornersCollection();
          result.SetElement(f_AdornedElement);
-         result.AddItems(from f in this select (ElementAdorner)f.Clone());
          return result;
       }
    }
