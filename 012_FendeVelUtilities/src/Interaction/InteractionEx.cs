@@ -24,9 +24,10 @@ namespace FendeVel.Utilities.Interaction
 
         public static void SetBehaviors([NotNull] DependencyObject obj, [CanBeNull] Behaviors value) => obj.SetValue(BehaviorsProperty, value);
         /// <summary>
-        /// Copies each new behavior into the element's own Interaction collection; clearing or
-        /// replacing the value never removes behaviors added earlier, so setting it twice attaches
-        /// both sets.
+        /// Adds a clone of each new behavior to the element's own Interaction collection, since a
+        /// behavior attaches to one element only and a style shares its set among all its
+        /// elements; clearing or replacing the value never removes behaviors added earlier, so
+        /// setting it twice attaches both sets.
         /// </summary>
         private static void OnPropertyBehaviorsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -35,7 +36,7 @@ namespace FendeVel.Utilities.Interaction
             // rather than held in this property.
             var stack = Microsoft.Xaml.Behaviors.Interaction.GetBehaviors(d);
             foreach (var behavior in (Behaviors) e.NewValue)
-                stack.Add(behavior);
+                stack.Add((Behavior)behavior.Clone());
         }
 
         [NotNull] public static readonly DependencyProperty TriggersProperty =
@@ -51,15 +52,15 @@ namespace FendeVel.Utilities.Interaction
         public static void SetTriggers([NotNull] DependencyObject obj, [CanBeNull] Triggers value) => obj.SetValue(TriggersProperty, value);
 
         /// <summary>
-        /// Same rule as for behaviors: items are only ever added, and a null value leaves existing
-        /// triggers in place.
+        /// Same rule as for behaviors: clones of the items are only ever added, and a null value
+        /// leaves existing triggers in place.
         /// </summary>
         private static void OnPropertyTriggersChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue == null) return;
             var stack = Microsoft.Xaml.Behaviors.Interaction.GetTriggers(d);
             foreach (var trigger in (Triggers) e.NewValue)
-                stack.Add(trigger);
+                stack.Add((Microsoft.Xaml.Behaviors.TriggerBase)trigger.Clone());
         }
     }
 }
