@@ -85,7 +85,7 @@ namespace FendeVel
             e.Handled = true;
         }
 
-        private void OnCheckAllClick(object Sender, RoutedEventArgs E) => SelectedItems = ItemsSource;
+        private void OnCheckAllClick(object Sender, RoutedEventArgs E) => SelectedItems = ItemsSource.Cast<SelectableObject>().Select(i => i.Object);
 
         private void OnUncheckAllClick(object Sender, RoutedEventArgs E)
         {
