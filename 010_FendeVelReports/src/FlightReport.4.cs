@@ -209,8 +209,13 @@ namespace FendeVel.Reports
                     // JSON deserialization gave it.
                     if (is_entry is null) continue;
                     Image image;
+                    // GDI+ seeks in the data and reads it as long as the image lives, so the image
+                    // gets a seekable copy of the entry that is not disposed.
+                    var image_stream = new MemoryStream();
                     using (var entry_stream = is_entry.Open())
-                        image = Image.FromStream(entry_stream);
+                        entry_stream.CopyTo(image_stream);
+                    image_stream.Position = 0;
+                    image = Image.FromStream(image_stream);
 
                     image_property.SetValue(result, image);
                 }
@@ -219,15 +224,26 @@ namespace FendeVel.Reports
             }
         }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public static System.Windows.Media.Imaging.BitmapSource ConvertBitmap(Bitmap source)
         {
             // Int32Rect.Empty converts the whole bitmap, and FromEmptyOptions keeps its original
-            // size.
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                source.GetHbitmap(),
-                IntPtr.Zero,
-                System.Windows.Int32Rect.Empty,
-                System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            // size. The source copies the pixels, so the GDI bitmap handle is deleted after.
+            var hbitmap = source.GetHbitmap();
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                    hbitmap,
+                    IntPtr.Zero,
+                    System.Windows.Int32Rect.Empty,
+                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hbitmap);
+            }
         }
 
         public static Bitmap BitmapFromSource(System.Windows.Media.Imaging.BitmapSource bitmapsource)
@@ -236,10 +252,12 @@ namespace FendeVel.Reports
             using (var outStream = new System.IO.MemoryStream())
             {
                 // Round-trips through an in-memory BMP, since System.Drawing cannot read a WPF
-                // BitmapSource directly.
+                // BitmapSource directly. A bitmap read from a stream needs it as long as it lives,
+                // so the result is a copy that does not depend on the disposed stream.
                 var enc = new System.Windows.Media.Imaging.BmpBitmapEncoder { Frames = { System.Windows.Media.Imaging.BitmapFrame.Create(bitmapsource) } };
                 enc.Save(outStream);
-                bitmap = new Bitmap(outStream);
+                using (var stream_bitmap = new Bitmap(outStream))
+                    bitmap = new Bitmap(stream_bitmap);
             }
             return bitmap;
         }
