@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Wordprocessing;
@@ -56,8 +57,8 @@ namespace FendeVel.Reports
                     // and each paragraph mark both use the style "fStyleFontNormal", so text and
                     // empty lines keep the normal font. Only the name, stage and parameter columns
                     // set left justification. The other cells follow the paragraph style. In the
-                    // parameter column, every ";" is followed by "\n", so "a;b" is written as
-                    // "a;\nb".
+                    // parameter column, every ";" ends a line: a break follows it, so "a;b" is
+                    // written as "a;", a break, then "b".
                     return new TableRow(
                     new TableRowProperties(new TableRowHeight {Val = 737U}),
                     new TableCell(
@@ -185,9 +186,9 @@ namespace FendeVel.Reports
                             new Run(
                                 new RunProperties(
                                     new RunStyle { Val = "fStyleFontNormal" }
-                                    ),
-                                new Text(ParameterValue.Replace(";", ";\n"))
-                                )
+                                    )
+                                ).AddChilds(ParameterValue.Replace(";", ";\n").Split('\n')
+                                    .SelectMany((line, i) => i == 0 ? new OpenXmlElement[] { new Text(line) } : new OpenXmlElement[] { new Break(), new Text(line) }))
                             )
                         ),
                     new TableCell(
