@@ -132,8 +132,8 @@ namespace FendeVel.Export.ParametersExport
 					current_row++;
 				}
 				// The filter starts at the header row (id_col + 1), so the header cells get the
-				// filter drop-downs.
-				writer.SetFilter( str_col, str_col + 7, id_col + 1, id_col + current_row );
+				// filter drop-downs, and ends at the last range row (current_row is one past it).
+				writer.SetFilter( str_col, str_col + 7, id_col + 1, current_row - 1 );
 
 				string sheet_2 = FendeVel.Export.Properties.Resources.ExcelExport_Info;
 				writer.AddNewSheet( sheet_2 );

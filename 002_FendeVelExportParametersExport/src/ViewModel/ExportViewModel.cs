@@ -141,19 +141,28 @@ namespace FendeVel.Export.ParametersExport.ViewModel
             }
         }
 
+        private int _FindVersion;
+        private readonly object _FindLock = new object();
+
         /// <summary>
         /// async void event-style handler. Yielding with ConfigureAwait(false) moves the filtering
-        /// off the caller's thread, so typing in the search box stays responsive.
+        /// off the caller's thread, so typing in the search box stays responsive. The list is
+        /// copied and the search numbered before that, on the caller's thread, since that thread
+        /// may go on changing the list; only the latest search sets the result.
         /// </summary>
         private async void OnFindRowOnChanged()
         {
+            var version = ++_FindVersion;
+            var parameters = ParamsExportViewModel.SelectedFilter.ParametersToExport;
+            var copy = parameters.ToArray();
             await Task.Yield().ConfigureAwait(false);
 
+            ObservableCollection<Parameter> found;
             // An empty or whitespace search shows the template's own collection rather than a
             // copy, so edits to it appear directly.
             if (!FindString.IsNullOrWhiteSpace())
-                FiltredContainer = new ObservableCollection<Parameter>(
-                    ParamsExportViewModel.SelectedFilter.ParametersToExport
+                found = new ObservableCollection<Parameter>(
+                    copy
                                          .AsParallel()
                                          .Where(parameter =>
                                          {
@@ -168,7 +177,9 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                                          })
                                          .ToArray());
             else
-                FiltredContainer = ParamsExportViewModel.SelectedFilter.ParametersToExport;
+                found = parameters;
+            lock (_FindLock)
+                if (version == _FindVersion) FiltredContainer = found;
         }
 
         #region LogText
@@ -724,8 +735,8 @@ namespace FendeVel.Export.ParametersExport.ViewModel
         {
             // Parameters are matched by ID against the container being exported, so a template
             // built on one recording can be applied to another one of the same configuration. An
-            // ID the container lacks becomes a null entry in the list.
-            var list = ExportModel.ParametersToExport.Select(p => container.Parameters.FirstOrDefault(v => v.ID == p.ID)).ToArray();
+            // ID the container lacks is left out of the list.
+            var list = ExportModel.ParametersToExport.Select(p => container.Parameters.FirstOrDefault(v => v.ID == p.ID)).Where(p => p != null).ToArray();
 
             double Tmin = GetTmin();
             double Tmax = GetTmax(container);
@@ -862,6 +873,8 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                     writer.CloseRow(1);
 
                     uint y = 2u;
+                    // Parameters whose value could not be read: the notice is shown once for each.
+                    var failed = new HashSet<Parameter>();
                     // Each row is one time step from Tmin to Tmax inclusive, so the row count is
                     // about (Tmax - Tmin) / dt + 1. For example, 0 to 10 s with dt 0.5 gives 21
                     // data rows below the header. The loop relies on dt being positive.
@@ -879,9 +892,9 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                         if(Progress != null)
                         {
                             // Fraction of the range already written. For example, t = 30 in 0..120
-                            // gives 0.25, reported as 25. When Tmin equals Tmax the divisor is
-                            // zero.
-                            var percent = (t - Tmin) / (Tmax - Tmin);
+                            // gives 0.25, reported as 25. When Tmin equals Tmax the one row is the
+                            // whole range.
+                            var percent = Tmax > Tmin ? (t - Tmin) / (Tmax - Tmin) : 1;
                             Progress?.Report((((int)(percent * 100)), $"{percent:P}"));
                         }
                         foreach (var parameter in Parameters)
@@ -895,24 +908,25 @@ namespace FendeVel.Export.ParametersExport.ViewModel
                                 if (ShowNonRegistred && !parameter.IsRegistredTime(ref t, dt))
                                     writer.AddCell(string.Empty, x, y, TABLE_STYLE_ID);
                                 else writer.AddCell(parameter[t].ToString(double_value_formatter).Replace(',', '.'), x, y, TABLE_STYLE_ID, CellValues.Number);
-                                x++;
                             }
                             catch (OperationCanceledException) { throw; }
-                            catch (IndexOutOfRangeException e) { Notifier.Show($"Ошибка при экспорте параметра {parameter.Name}\n {e.Message} - {e}, Параметр будет исключен из отчёта", MessageType: NotifyType.Error); }
+                            catch (IndexOutOfRangeException e) { if (failed.Add(parameter)) Notifier.Show($"Ошибка при экспорте параметра {parameter.Name}\n {e.Message} - {e}, Параметр будет исключен из отчёта", MessageType: NotifyType.Error); }
                             catch (Exception e)
                             {
                                 Notifier.Show($"Ошибка при экспорте параметра {parameter.Name}\n {e.Message} - {e}, Попробуйте убрать этот параметр и повторить запрос.\n"
                                     + "Если ошибка повторится сообщите разработчикам.", MessageType: NotifyType.Error);
                                 return false;
                             }
+                            x++;
                         }
 
                         writer.CloseRow(y);
                         y++;
                     }
-                    // After the header loop and the row loop, x points one past the last written
-                    // column. The filter covers row 1 from column 1 to x.
-                    writer.SetFilter(1, x, 1, Style: 1);
+                    // After the row loop x points one past the last written column, so the filter
+                    // covers row 1 from column 1 to the last parameter column (two time columns,
+                    // then one per parameter).
+                    writer.SetFilter(1, (uint)Parameters.Count + 2, 1, Style: 1);
                     #endregion
 
                     #region Вторая вкладка с информацией по полёту

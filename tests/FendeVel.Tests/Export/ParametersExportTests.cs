@@ -142,5 +142,51 @@ namespace FendeVel.Tests.Export
             Assert.False(cells.ContainsKey("A7"));
             Assert.Equal("SVX/PEE", ReadSheet(file, "Info", out _)["E2"]);
         }
+
+        [Fact]
+        public async Task XlsxExport_LeavesOutTemplateParameterTheContainerLacks()
+        {
+            File.WriteAllText(Out("db2.xml"), __Database.Replace("</Container>", "<Parameter ID='9' Name='Pitch' Words='2' /></Container>"));
+            var model = Template(1, "Speed", "Temp");
+            model.ParametersToExport.Insert(1, ParametersContainer.LoadContainer(Out("db2.xml"))["Pitch"]);
+            var file = Out("lacking.xlsx");
+            Assert.True(await Execute(new ExportViewModel { Tmax = 2 }, file, _DPC, model));
+
+            var cells = ReadSheet(file, "Data", out _);
+            Assert.Equal("Speed(kt):|Temp(C):", cells["C1"] + "|" + cells["D1"]);
+            Assert.False(cells.ContainsKey("E1"));
+        }
+
+        /// <summary>Counts the async void calls started under it and keeps the exception of any</summary>
+        private sealed class PendingContext : SynchronizationContext
+        {
+            public int Pending;
+            public Exception Error;
+            public override void OperationStarted() => Interlocked.Increment(ref Pending);
+            public override void OperationCompleted() => Interlocked.Decrement(ref Pending);
+            public override void Post(SendOrPostCallback d, object state) { try { d(state); } catch (Exception e) { Error = e; } }
+        }
+
+        [Fact]
+        public void Search_ShowsTheLatestSearch_NotAnEarlierSlowerOne()
+        {
+            var list = Template(1, "Speed", "Temp", "Flap").ParametersToExport;
+            foreach (var p in list.ToArray().SelectMany(p => Enumerable.Repeat(p, 10000))) list.Add(p);
+            var vm = new ExportViewModel { ParamsExportViewModel = new ExportTemplateModel("search-" + Guid.NewGuid().ToString("N")) };
+            vm.ParamsExportViewModel.SelectedFilter = new BaseExportTemplateModel { ParametersToExport = list };
+
+            var context = new PendingContext();
+            var old = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                vm.FindString = "Temp";
+                vm.FindString = "";
+            }
+            finally { SynchronizationContext.SetSynchronizationContext(old); }
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref context.Pending) == 0, 30000));
+            Assert.Null(context.Error);
+            Assert.Same(list, vm.FiltredContainer);
+        }
     }
 }
