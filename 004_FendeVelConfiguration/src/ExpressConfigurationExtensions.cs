@@ -116,7 +116,7 @@ namespace FendeVel.Configuration
                     // The touchdown time is stored twice: once as a time span and once as seconds
                     // with three decimals.
                     attr["landing_runway_touchdown_time"] = TimeSpan.FromSeconds(algo.TimeOfTouchdown).ToString();
-                    attr["landing_runway_touchdown_time_s"] = algo.TimeOfTouchdown.ToString("0.000");
+                    attr["landing_runway_touchdown_time_s"] = algo.TimeOfTouchdown.ToString("0.000", CultureInfo.InvariantCulture);
                     var rwy = algo.LandingRunway?.Name;
                     // The runway name is written only when one is known and not blank, so an
                     // earlier stored value is kept otherwise.
@@ -185,7 +185,7 @@ namespace FendeVel.Configuration
                     attr["landing_runway_distance_between_threshold_and_touchdown"] =
                         GPS.LengthBetween(algo.LandingRunwayThresholdPoint, algo.TouchdownPoint).ToString(CultureInfo.InvariantCulture);
                     attr["landing_runway_touchdown_time"] = TimeSpan.FromSeconds(algo.TimeOfTouchdown).ToString();
-                    attr["landing_runway_touchdown_time_s"] = algo.TimeOfTouchdown.ToString("0.000");
+                    attr["landing_runway_touchdown_time_s"] = algo.TimeOfTouchdown.ToString("0.000", CultureInfo.InvariantCulture);
                     var rwy = algo.LandingRunway?.Name;
                     if (!string.IsNullOrWhiteSpace(rwy)) attr["landing_runway"] = rwy;
                 }

@@ -58,9 +58,9 @@ namespace FendeVel.Tests.Configuration
 
             var landing = _F.Flight.Options.Landing;
             Assert.Equal(landing.RunwayName, attr["landing_runway"]);
-            // Секунды касания пишутся в текущей культуре (прочие числа - в инвариантной)
-            Assert.InRange(double.Parse(attr["landing_runway_touchdown_time_s"]), _F.Flight.Touchdown - 2, _F.Flight.Touchdown + 2);
-            Assert.Equal(double.Parse(attr["landing_runway_touchdown_time_s"]),
+            // Секунды касания пишутся в инвариантной культуре, как и прочие числа
+            Assert.InRange(double.Parse(attr["landing_runway_touchdown_time_s"], CultureInfo.InvariantCulture), _F.Flight.Touchdown - 2, _F.Flight.Touchdown + 2);
+            Assert.Equal(double.Parse(attr["landing_runway_touchdown_time_s"], CultureInfo.InvariantCulture),
                 TimeSpan.Parse(attr["landing_runway_touchdown_time"], CultureInfo.InvariantCulture).TotalSeconds, 3);
             var touchdown = LatLon(attr["landing_runway_touchdown_point"]);
             Assert.Equal(landing.RunwayLatitude, touchdown[0], 1);
