@@ -29,10 +29,11 @@ namespace FendeVel.Database.Dialogs
         public string ProviderName { get => _ProviderName; set => Set(ref _ProviderName, value); }
 
         /// <summary>
-        /// Type.GetType takes a type name, not a provider invariant name, so for values like
-        /// "System.Data.SqlClient" this yields null.
+        /// ProviderName is an invariant name like "System.Data.SqlClient", not a type name, so the
+        /// type is that of the factory registered under it; null when none is.
         /// </summary>
-        public Type ProviderType => Type.GetType(ProviderName);
+        public Type ProviderType => Type.GetType(DbProviderFactories.GetFactoryClasses().Rows.Cast<System.Data.DataRow>()
+            .FirstOrDefault(r => (string)r["InvariantName"] == ProviderName)?["AssemblyQualifiedName"] as string ?? string.Empty);
 
         private Exception _LastConnectionTestException;
         public Exception LastConnectionTestException
