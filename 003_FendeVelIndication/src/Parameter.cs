@@ -20,7 +20,7 @@ namespace FendeVel.Indication
 
         private static readonly IValueConverter __ToDouble = new FendeVel.Utilities.Converters.GreateThen(0.5);
 
-        public BindingMode Mode { get; set; }
+        public BindingMode Mode { get; set; } = BindingMode.Default;
 
         public Parameter([NotNull] string ParameterName) => this.ParameterName = ParameterName;
 

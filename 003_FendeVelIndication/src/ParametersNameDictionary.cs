@@ -12,8 +12,8 @@ namespace FendeVel.Indication
         [CanBeNull]
         public static Dictionary<string ,string> Load(string FileName)
         {
-            // A line is used only if it has exactly three ';' fields; only the middle field
-            // supplies keys: a ',' list of names whose last one is the full name.
+            // A line is used only if it has exactly three ';' fields: the middle field supplies
+            // the keys (a ',' list of short names), the last field the full name they map to.
             static bool TryParseFileStr([CanBeNull] string str, out string[] keys, out string parameter)
             {
                 keys = default;
@@ -25,7 +25,7 @@ namespace FendeVel.Indication
                 // An empty middle field skips the line.
                 if (keys.Length <= 0) return false;
 
-                parameter = keys[keys.Length - 1];
+                parameter = splitted[2];
                 return true;
             }
 

@@ -269,8 +269,8 @@ namespace FendeVel.Indication
         #region Altitude : double - Высота полёта
 
         /// <summary>
-        /// Bound to the same server parameter name "G" as the G property above, so both receive the
-        /// same source value.
+        /// Bound to the barometric altitude "Hбар1", the name IndicatorViewModel reads altitude
+        /// under; the take-off weight has its own name "G" above.
         /// </summary>
         public static readonly DependencyProperty AltitudeProperty = DependencyProperty.Register(
                 nameof(Altitude),
@@ -280,7 +280,7 @@ namespace FendeVel.Indication
             );
 
         [Category("Параметры индикатора"), Description("Высота полёта")]
-        [ServerParameter("G")]
+        [ServerParameter("Hбар1")]
         [IntervalValue(-30, 5000)]
         public double Altitude { get => (double)GetValue(AltitudeProperty); set => SetValue(AltitudeProperty, value); }
 

@@ -93,7 +93,7 @@ namespace FendeVel.Indication.ViewModels
             _Parameter.UpdateTime(time);
             // Position and course update only after the trajectory has loaded; before that they
             // keep their old values.
-            if(_Traectory.IsValueCreated && _Traectory?.Value is { Result: { } traectory })
+            if(_Traectory.IsValueCreated && _Traectory?.Value is { IsCompleted: true } load && load.Result is { } traectory)
             {
                 traectory[time].Deconstruct(out var location, out var course);
                 Position = location;
@@ -111,7 +111,7 @@ namespace FendeVel.Indication.ViewModels
                 // Until loading finishes this returns null and starts the load. PropertyChanged
                 // for Traectory is raised once it finishes, so a binding reads the property again.
                 if (_Traectory.IsValueCreated)
-                    return _Traectory.Value.Result;
+                    return _Traectory.Value is { IsCompleted: true } load ? load.Result : null;
                 Task.Run(async () => await _Traectory.Value)
                     .ContinueWith(_ => OnPropertyChanged(nameof(Traectory)));
                 return null;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using FendeVel.ContainerCore;
 using FendeVel.Indication;
@@ -56,6 +57,23 @@ namespace FendeVel.Tests.Indication
 
             vm.Time = 2.5;
             Assert.Equal(355, vm.Course.Value, 6);            // -5° is shown as 355°
+        }
+
+        [Fact]
+        public void UnfinishedLoadBlocksNeitherTheTrajectoryNorTheSlider()
+        {
+            var loading = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            var vm = new IndicatorViewModel(_ => null, name => { loading.Set(); release.Wait(); return Line(1, 2); });
+            try
+            {
+                Assert.Null(vm.Traectory);
+                Assert.True(loading.Wait(5000));
+                Assert.True(Task.Run(() => vm.Traectory).Wait(2000), "second read waits for the load");
+                Assert.True(Task.Run(() => vm.SetTime(5)).Wait(2000), "slider waits for the load");
+                Assert.Null(vm.Position);
+            }
+            finally { release.Set(); }
         }
 
         [Fact]

@@ -21,10 +21,10 @@ namespace FendeVel.Tests.Indication
                 });
                 var names = ParametersNameDictionary.Load(file);
 
-                Assert.Equal("VerticalSpeed", names["Vy"]);
-                Assert.Equal("VerticalSpeed", names["Vy1"]);
-                Assert.Equal("VerticalSpeed", names["VerticalSpeed"]);
-                Assert.Equal("Other", names["Other"]);
+                Assert.Equal("Вертикальная скорость", names["Vy"]);
+                Assert.Equal("Вертикальная скорость", names["Vy1"]);
+                Assert.Equal("Вертикальная скорость", names["VerticalSpeed"]);
+                Assert.Equal("a later duplicate", names["Other"]);
                 Assert.Equal(4, names.Count);
             }
             finally { File.Delete(file); }
