@@ -121,7 +121,9 @@ namespace FendeVel.Indication.MappedFile
             {
                 // The first 8 bytes hold the byte length of the records that follow, as an Int64;
                 // the records start at offset 8.
-                long dataLength = parametersFile.CreateViewAccessor(0, 8).ReadInt64(0);
+                long dataLength;
+                using (var header = parametersFile.CreateViewAccessor(0, 8))
+                    dataLength = header.ReadInt64(0);
                 using (var viewStream = parametersFile.CreateViewStream(8, dataLength))
                 {
                     // Each record is four doubles of 8 bytes, so 32 bytes; a length of 100 gives 3

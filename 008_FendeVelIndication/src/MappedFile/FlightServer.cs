@@ -331,8 +331,10 @@ namespace FendeVel.Indication.MappedFile
 			// size field.
 			var Size = 32 * Length + 8;
 
+			// The previous block is released first, so the new one gets this call's size.
 			// CreateOrOpen attaches to an existing block of this name if one exists, instead of
 			// creating a new one.
+			_Trajectory?.Dispose();
 			_Trajectory = MemoryMappedFile.CreateOrOpen(Name + "/Trajectory", Size);
 
 			using var TrajectoryWriter = new BinaryWriter(_Trajectory.CreateViewStream(0L, Size));

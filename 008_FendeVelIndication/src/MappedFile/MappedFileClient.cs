@@ -68,11 +68,14 @@ namespace FendeVel.Indication.MappedFile
 				// A zero in either field means the header is not written, and it would also make
 				// the count below meaningless.
 				if (HeaderLength == 0 || ParameterLength == 0)
+				{
+					File.Dispose();
 					throw new InvalidOperationException("ошибка чтения параметров заголовка");
+				}
 
-				// Each entry is the name width plus 4 bytes. For example, HeaderLength 56 and
-				// width 10 give 56/14 = 4 entries.
-				var Count = HeaderLength / (ParameterLength + 4);
+				// HeaderLength counts the 8-byte base too; each entry is the name width plus 4
+				// bytes. For example, HeaderLength 64 and width 10 give (64-8)/14 = 4 entries.
+				var Count = (HeaderLength - MappedFileServer.HeaderBaseLength) / (ParameterLength + 4);
 
 				var Parameters = new MappedFileParameter[Count];
 

@@ -48,7 +48,11 @@ namespace FendeVel.Indication.MappedFile
 
         public void SetDoubleValue(double value) => CheckIsChannelOpened().Write(0, value);
 
-        public void SetDecimalValue(decimal value) => CheckIsChannelOpened().Write(0, value);
+        /// <summary>
+        /// A decimal takes 16 bytes and a view holds 8, so it is stored as a double; read it back
+        /// with GetDoubleValue.
+        /// </summary>
+        public void SetDecimalValue(decimal value) => SetDoubleValue((double)value);
 
         public void SetByteValue(byte value) => CheckIsChannelOpened().Write(0, value);
 

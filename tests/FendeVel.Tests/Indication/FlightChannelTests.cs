@@ -33,6 +33,25 @@ namespace FendeVel.Tests.Indication
 
             server.LatitudeValue = 56.0;
             Assert.Equal(56.0, client.LatitudeValue);
+
+            server.SetTrajectory(Enumerable.Range(0, 1000).Select(i => ((double)i, 55.9, 37.4, 150d)));
+            Assert.Equal((999d, 55.9, 37.4, 150d), client.GetTrajectory().Last());
+        }
+
+        [Fact]
+        public void ClientReadsShortNamesAndDecimals()
+        {
+            using var server = new MappedFileServer("FendeVelTestShort");
+            server.Create("a");
+            server.Create("bb");
+            server.Start();
+            server["bb"].SetDecimalValue(2.25m);
+
+            using var client = new MappedFileClient("FendeVelTestShort");
+            client.Start();
+
+            Assert.Equal(new[] { "a", "bb" }, client.Parameters.Select(p => p.Name));
+            Assert.Equal(2.25, client["bb"].GetDoubleValue());
         }
     }
 }
