@@ -694,7 +694,7 @@ namespace FendeVel.ExpressCore
 
                 case MeteoParameter.AirTemperature:
                     {
-                        if (!_Parameter.Total_Air_Temperature.IsValid)
+                        if (!_Parameter.Ambient_Temperature.IsValid)
                             return dNoInfo;
 
                         var ambient_temperature = _Parameter.Ambient_Temperature;

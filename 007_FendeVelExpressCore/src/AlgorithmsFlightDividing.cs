@@ -458,7 +458,8 @@ namespace FendeVel.ExpressCore
               GearIndex++;
           // With fewer than two gear transitions after the event, or the gear reading 0 120 s
           // after it, the flight is marked a rudiment. The loop then goes on to later events, so
-          // the same pair can be added more than once.
+          // the same pair can be added more than once; a later event that starts the flight
+          // withdraws those marks.
           if(GearIndex < 2)
           {
             RudimentListStart.Add(FlightStartTime[Index]);
@@ -472,6 +473,7 @@ namespace FendeVel.ExpressCore
           else
           {
             // Otherwise the flight starts at the event, and the earlier part is discarded.
+            while(RudimentListStart.Remove(FlightStartTime[Index])) RudimentListFinish.Remove(FlightFinishTime[Index]);
             FlightStartTime[Index] = inter;
             break;
           }
@@ -714,6 +716,10 @@ namespace FendeVel.ExpressCore
       var FlightCounter = Parameters.Frame_Counter;
       for(var i = 0; i < StartTime.Count; i++)
       {
+        // These clamps change the caller's lists before intStartTime and intFinishTime are read,
+        // so a flight that ends at the recording length reads its last second.
+        if(StartTime[i] > intMaxTime) StartTime[i] = intMaxTime;
+        if(FinishTime[i] == intMaxTime && FinishTime[i] > 0) FinishTime[i] = FinishTime[i] - 1;
         var intStartTime = (int)StartTime[i];
         var intFinishTime = (int)FinishTime[i];
         var flagBreak = false;
@@ -725,10 +731,6 @@ namespace FendeVel.ExpressCore
           flagBreak = intrs.Check(intStartTime) || intrs.Check(intFinishTime);
         }
         if(flagBreak) continue;
-        // These clamps change the caller's lists after intStartTime and intFinishTime were already
-        // read, so they do not affect this flight's values.
-        if(StartTime[i] > intMaxTime) StartTime[i] = intMaxTime;
-        if(FinishTime[i] == intMaxTime && FinishTime[i] > 0) FinishTime[i] = FinishTime[i] - 1;
         // Coordinates are read at most one second before MaxTime, so an interval ending at the
         // recording length still indexes valid data.
         var positionStart = Math.Min(intStartTime, intMaxTime - 1);
@@ -820,6 +822,10 @@ namespace FendeVel.ExpressCore
       var FlightCycle = Parameters.Frame_Counter;
       for(var i = 0; i < StartTime.Count; i++)
       {
+        if(StartTime[i] > max_time)
+          StartTime[i] = max_time;
+        if(FinishTime[i] == max_time && FinishTime[i] > 0)
+          FinishTime[i] = FinishTime[i] - 1;
         var flight_time_start = (int)StartTime[i];
         var flight_time_finish = (int)FinishTime[i];
         // The async path drops intervals shorter than 1000 s before the overlap test. The sync
@@ -841,10 +847,6 @@ namespace FendeVel.ExpressCore
           FrameCounterEnd = (int)FlightCycle[flight_time_finish],
         };
 
-        if(StartTime[i] > max_time)
-          StartTime[i] = max_time;
-        if(FinishTime[i] == max_time && FinishTime[i] > 0)
-          FinishTime[i] = FinishTime[i] - 1;
         var takeOffLat = Parameters.Latitude[position_start];
         var takeOffLong = Parameters.Longitude[position_start];
         var landingLat = Parameters.Latitude[position_finish];
