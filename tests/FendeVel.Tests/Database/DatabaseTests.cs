@@ -2,6 +2,8 @@ using System;
 using System.Data.Entity;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using FendeVel.Database;
 using FendeVel.Database.Identity;
 using Xunit;
@@ -82,6 +84,25 @@ namespace FendeVel.Tests.Database
             // Хеш зависит от имени: после переименования прежний пароль не подходит
             user.Name = "Петров C.";
             Assert.False(hasher.VerifyHashedPassword(user, user.Password, "<password-2>"));
+        }
+
+        [Fact]
+        public void PasswordHasher_SaltsEachHash_StillVerifiesEarlierForm()
+        {
+            var user = new User { Name = "Сидоров В." };
+            user.SetPassword("<password-3>");
+            var first = user.Password;
+            user.SetPassword("<password-3>");
+            var hasher = new PasswordHasher();
+
+            // Соль случайна: тот же пароль даёт другой хеш, и оба подходят
+            Assert.NotEqual(first, user.Password);
+            Assert.True(hasher.VerifyHashedPassword(user, first, "<password-3>"));
+            Assert.True(hasher.VerifyHashedPassword(user, user.Password, "<password-3>"));
+            // Хеш прежнего вида (SHA-256 пароля с именем), уже записанный в базу, подходит по-прежнему
+            var earlier = new SHA256Managed().ComputeHash(Encoding.UTF8.GetBytes("<password-3>" + user.Name));
+            Assert.True(hasher.VerifyHashedPassword(user, earlier, "<password-3>"));
+            Assert.False(hasher.VerifyHashedPassword(user, earlier, "<password-2>"));
         }
 
         [Fact]
