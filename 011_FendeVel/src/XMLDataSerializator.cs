@@ -166,10 +166,10 @@ namespace FendeVel
         public override string ToString() => Name;
 
         /// <summary>
-        /// Errors are only traced, so a failed write leaves the caller unaware, and a partially
-        /// written file may remain.
+        /// Errors are traced and reported by returning false; a write that fails after the file
+        /// was opened may leave it partly written.
         /// </summary>
-        public void Serialize(string filepath)
+        public bool Serialize(string filepath)
         {
             try
             {
@@ -179,10 +179,12 @@ namespace FendeVel
                     using (var XWriter = XmlWriter.Create(writer, new XmlWriterSettings() { Indent = true, Encoding = Encoding.UTF8 }))
                         SerializerXml.Serialize(XWriter, this);
                 }
+                return true;
             }
             catch (Exception error)
             {
                 System.Diagnostics.Trace.TraceError("Report.Serialize error: {0}", error);
+                return false;
             }
         }
 
@@ -223,6 +225,7 @@ namespace FendeVel
             // overflow into the discrete rows it is abandoned and never revisited.
             var index = v_coord_array.Length - 1;
             var prl = Plots.Where(p => !p.Parameter.IsDiscrete).ToList();
+            var overflow = -1;
             for (var i = 0; i < prl.Count; i++)
             {
                 // Only one column is skipped per plot, so a plot taller than the free height of
@@ -243,8 +246,9 @@ namespace FendeVel
                 {
                     // When all four columns are full the remaining plots are spread evenly across
                     // the width at mid height; Y is left unchanged here, only TemporaryY is set.
+                    if (overflow < 0) overflow = i;
                     prl[i].TemporaryY = 50;
-                    prl[i].HorisontalPosition = i * 100.0 / prl.Count;
+                    prl[i].HorisontalPosition = (i - overflow) * 100.0 / (prl.Count - overflow);
                 }
             }
         }
@@ -308,19 +312,22 @@ namespace FendeVel
             }
         }
 
-        public virtual void SerializeReportsInGroup([NotNull] string destination)
+        /// <summary>Returns false when the group folder or any template could not be written</summary>
+        public virtual bool SerializeReportsInGroup([NotNull] string destination)
         {
             try
             {
                 // Nothing is written if the group folder cannot be created or checked.
                 if (!CreateDir(destination))
-                    return;
+                    return false;
+                var saved = true;
                 if (this is ServerReportsGroup)
                 {
                     // For a server group only the current user's own templates are written back,
-                    // so templates of other authors are never overwritten from this client.
+                    // so templates of other authors are never overwritten from this client; the
+                    // Express group is written flat into destination, as CreateDir prepared it.
                     foreach (var report in Reports.Where(r => r.CreateByUser == GetCurrentUser()))
-                        report.Serialize(Path.Combine(destination, Name, report.Name + FileExtension));
+                        saved &= report.Serialize(Name == "Express" ? Path.Combine(destination, report.Name + FileExtension) : Path.Combine(destination, Name, report.Name + FileExtension));
                 }
                 else
                 {
@@ -328,15 +335,17 @@ namespace FendeVel
                     // chosen in CreateDir.
                     if (Name == "Express")
                         foreach (var report in Reports)
-                            report.Serialize(Path.Combine(destination, report.Name + FileExtension));
+                            saved &= report.Serialize(Path.Combine(destination, report.Name + FileExtension));
                     else
                         foreach (var report in Reports)
-                            report.Serialize(Path.Combine(destination, Name, report.Name + FileExtension));
+                            saved &= report.Serialize(Path.Combine(destination, Name, report.Name + FileExtension));
                 }
+                return saved;
             }
             catch (Exception error)
             {
                 System.Diagnostics.Trace.TraceError("ReportGroup.Serialize error: {0}", error);
+                return false;
             }
         }
 
