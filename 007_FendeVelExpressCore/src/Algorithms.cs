@@ -552,7 +552,7 @@ namespace FendeVel.ExpressCore
             var touchdown_point = TouchdownPoint;
             attributes["landing_runway_distance_between_threshold_and_touchdown"] = GPS.LengthBetween(ref threshold_point, ref touchdown_point).ToString(format.culture);
             attributes["landing_runway_touchdown_time"] = TimeSpan.FromSeconds(TimeOfTouchdown).ToString();
-            attributes["landing_runway_touchdown_time_s"] = TimeOfTouchdown.ToString("0.000");
+            attributes["landing_runway_touchdown_time_s"] = TimeOfTouchdown.ToString("0.000", format.culture);
 
             {
                 var landing_runway = LandingRunway?.Name;
