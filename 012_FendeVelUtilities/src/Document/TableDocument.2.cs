@@ -198,12 +198,12 @@ namespace FendeVel.Utilities.Document
         }
 
         /// <summary>
-        /// The table goes into Body first, and the one section properties element follows it as the
-        /// body's last child.
+        /// A copy of the table goes into Body first, so the table can be saved again, and the one
+        /// section properties element follows it as the body's last child.
         /// </summary>
         private void GetDocumentBody(Table table)
         {
-            Body.Append(table);
+            Body.Append(table.CloneNode(true));
             // All sizes are in twips, at 1440 per inch. 16838 x 11906 twips is 297 x 210 mm, which
             // is A4 in landscape orientation. A side margin of 284 twips is about 5 mm. A top
             // margin of 1258 twips is about 22 mm, and the bottom margin of 567 twips is 10 mm.

@@ -24,13 +24,14 @@ namespace FendeVel.Utilities.Document
 
         /// <summary>
         /// Each row becomes its own paragraph, in list order, and a null Text becomes an empty
-        /// string. An empty list gives a cell with properties only and no paragraph.
+        /// string. An empty list gives one empty paragraph, since every table cell must hold one.
         /// </summary>
         public static TableCell Get_Table_Cell_Multi_Row(int width, List<Text_row> text_rows, int span = 1, TableVerticalAlignmentValues veriticalAlignment = TableVerticalAlignmentValues.Center)
         {
             var cell = new TableCell(new TableCellProperties(CellW(width), Span(span), new TableCellVerticalAlignment { Val = veriticalAlignment }));
             foreach (var text_row in text_rows)
                 cell.Append(Get_Paragraph(text_row.Font_size, text_row.Text ?? string.Empty, text_row.Align));
+            if (text_rows.Count == 0) cell.Append(Get_Paragraph("10"));
             return cell;
         }
 

@@ -18,15 +18,16 @@ namespace FendeVel.Utilities.Document
 
 
         /// <summary>
-        /// One GridColumn is added per column; a zero or negative count gives an empty grid. Call
-        /// this before adding rows, because the grid must come before the first row.
+        /// One GridColumn is added per column, with its width in dxa from column_width; a zero or
+        /// negative count gives an empty grid. Call this before adding rows, because the grid must
+        /// come before the first row.
         /// </summary>
         public static Table Get_table(this Table table,  int column_count,  int[] column_width)
         {
             DocumentFormat.OpenXml.Wordprocessing.TableGrid tableGrid1 = new DocumentFormat.OpenXml.Wordprocessing.TableGrid();
             for (int i =0; i < column_count; i++)
             {
-                tableGrid1.Append(new DocumentFormat.OpenXml.Wordprocessing.GridColumn());
+                tableGrid1.Append(new DocumentFormat.OpenXml.Wordprocessing.GridColumn() { Width = column_width[i].ToString() });
             }
             table.Append(tableGrid1);
             return table;
@@ -148,8 +149,10 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
             tableCell1.Span(span);
             tableCell1.VerticalAlignment(veriticalAlignment);
 
-            // A null list is treated as empty, so no paragraph is added and the loop cannot throw.
+            // A null list is treated as empty; an empty list still gets one empty paragraph, since
+            // every table cell must hold one.
             if (text_rows == null) text_rows = new List<TableDocument.Text_row>();
+            if (text_rows.Count == 0) tableCell1.Add_Paragraph("10");
 
             foreach (var t in text_rows)
             {
@@ -205,9 +208,9 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
 
         public static void Add_New_Page(this TableDocument doc)
         {
-            // The break sits in its own paragraph, so everything appended after it starts on a new
-            // page.
-            doc.Append(new Paragraph(new Run(new Break() { Type = BreakValues.Page })));
+            // The break sits in its own paragraph, in a row and cell of its own since a table holds
+            // only rows, so the rows appended after it start on a new page.
+            doc.Append(new TableRow(new TableCell(new Paragraph(new Run(new Break() { Type = BreakValues.Page })))));
         }
 
         /// <summary>

@@ -45,5 +45,32 @@ namespace FendeVel.Tests.Utilities
             }
             finally { File.Delete(path); }
         }
+
+        [Fact]
+        public void NewPageAndAGivenCellKeepTheDocumentValid_AlsoWhenSavedTwice()
+        {
+            var table = new TableDocument();
+            table.Get_table(1, new[] { 3000 });
+            var row = new TableRow();
+            row.Add_Table_Cell(new TableCell(TableDocument.Get_Paragraph("10", "Рисунок")), 3000);
+            table.Append(row);
+            table.Add_New_Page();
+            table.Add_Row(new List<TableCell> { TableDocument.Get_Table_Cell(3000, "Дата") });
+
+            Assert.Empty(SaveAndValidate(table));
+            Assert.Empty(SaveAndValidate(table));
+        }
+
+        private static string[] SaveAndValidate(TableDocument table)
+        {
+            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx");
+            try
+            {
+                table.Save(path, table);
+                using var doc = WordprocessingDocument.Open(path, false);
+                return new OpenXmlValidator().Validate(doc).Select(e => $"{e.Path?.XPath}: {e.Description}").ToArray();
+            }
+            finally { File.Delete(path); }
+        }
     }
 }
