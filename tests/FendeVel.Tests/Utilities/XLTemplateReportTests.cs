@@ -92,6 +92,12 @@ namespace FendeVel.Tests.Utilities
             Assert.Equal("a", s.Cell(1, 1).GetString());
             Assert.Equal("b", s.Cell(2, 1).GetString());
             Assert.Equal(2, s.Cell(2, 2).GetDouble());
+
+            var from_array = Path.Combine(dir, "array-out.xlsx");
+            Assert.True(new Report().Save(new[] { new Row { Name = "c", Value = 3 } }, from_array, template));
+            using var array_result = new XLWorkbook(from_array);
+            Assert.Equal("c", array_result.Worksheet("List").Cell(1, 1).GetString());
+            Assert.Equal(3, array_result.Worksheet("List").Cell(1, 2).GetDouble());
         }
     }
 }

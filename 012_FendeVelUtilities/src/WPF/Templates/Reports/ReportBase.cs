@@ -177,9 +177,11 @@ namespace FendeVel.Utilities.WPF.Templates.Reports
 
         private static XLTemplate? GetEnumerableTemplate( string TemplateFilePath, object obj )
         {
-            // The item type comes from the first generic argument of the runtime type, e.g.
-            // List<Row> gives Row.
-            var item_type = obj.GetType().GetGenericArguments()[0];
+            // The item type comes from the IEnumerable<T> the runtime type implements, e.g.
+            // List<Row> and Row[] give Row; a non-generic enumerable gives object.
+            var item_type = obj.GetType().GetInterfaces()
+               .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(System.Collections.Generic.IEnumerable<>))
+              ?.GetGenericArguments()[0] ?? typeof(object);
 
             var list_type = typeof( System.Collections.Generic.List<> ).MakeGenericType( item_type )!;   
             
