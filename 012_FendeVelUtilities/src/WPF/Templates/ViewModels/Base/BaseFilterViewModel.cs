@@ -345,8 +345,8 @@ namespace FendeVel.Utilities.WPF.Templates.ViewModels.Base
                 var extension = (string)typeof(T).BaseType.GetField("SettingFileExtension").GetValue(typeof(T));
 
                 // Select is lazy: filters are created and read from file while AddItems
-                // enumerates, so a failing file raises inside AddItems and reaches the catch
-                // below.
+                // enumerates. A file that fails to load is shown with its own error and skipped,
+                // so the other files still load.
                 var xmlFilesList = Directory.EnumerateFiles(directoryPath, $"*{extension}", SearchOption.TopDirectoryOnly)
                     .Select(f =>
                     {
@@ -356,9 +356,20 @@ namespace FendeVel.Utilities.WPF.Templates.ViewModels.Base
                         // FileName is stored without its extension.
                         new_type.GetType().BaseType.GetProperty("FileName").SetValue(new_type, Path.GetFileNameWithoutExtension(f));
 
-                        new_type.GetType().BaseType.GetMethod("LoadFilterFromFile").Invoke(new_type, null);
+                        try { new_type.GetType().BaseType.GetMethod("LoadFilterFromFile").Invoke(new_type, null); }
+                        catch (TargetInvocationException Error)
+                        {
+                            Trace.WriteLine(Error.InnerException.Message);
+                            Notifications.Notifier.Show(Error.InnerException.Message, Notifications.NotifyType.Error, $"Error to read filter {Path.GetFileName(f)}");
+                            return default;
+                        }
+
+                        // Row additions and removals on a loaded filter trigger the status
+                        // callback, as on a new one.
+                        new_type.GetProperty<T, ObservableCollection<T2>>("Filters").Value.CollectionChanged += OnFilterDataChanged;
                         return new_type;
-                    });
+                    })
+                    .Where(filter => filter != null);
 
                 FiltersCollection.AddItems(xmlFilesList);
             }
