@@ -41,22 +41,23 @@ namespace FendeVel.Utilities.WPF.Extensions
 
         /// <summary>
         /// The name is written before the skip check, so a skipped type still shows as a leaf. Each
-        /// level adds two spaces, so lvl 2 gets four.
+        /// level adds two spaces, so lvl 2 gets four. A type already opened higher on the branch
+        /// (Parents) also shows as a leaf, so a type that holds itself ends.
         /// </summary>
-        private static async Task WritePropTree(this PropertyInfo property, StreamWriter writer, Type[] ScipTypes, Int32 lvl, MemberTypes MemberType = MemberTypes.All)
+        private static async Task WritePropTree(this PropertyInfo property, StreamWriter writer, Type[] ScipTypes, Int32 lvl, MemberTypes MemberType = MemberTypes.All, Type[] Parents = null)
         {
             var shift = lvl > 0 ? String.Concat(Enumerable.Repeat("  ", lvl)) : String.Empty;
             await writer.WriteLineAsync($@"{shift}{property.Name}");
 
             var type = property.PropertyType;
             // Skip types are matched by FullName here.
-            if (ScipTypes.Contains(t => t.FullName == type.FullName)) return;
+            if (ScipTypes.Contains(t => t.FullName == type.FullName) || Parents?.Contains(type) == true) return;
 
             foreach (var info in property
                .PropertyType
                .GetProperties()
                .Where(p => MemberType == MemberTypes.All || p.MemberType == MemberType)
-            ) await WritePropTree(info, writer, ScipTypes, lvl + 1);
+            ) await WritePropTree(info, writer, ScipTypes, lvl + 1, Parents: (Parents ?? Type.EmptyTypes).Append(type).ToArray());
         }
 
         /// <summary>
@@ -81,9 +82,11 @@ namespace FendeVel.Utilities.WPF.Extensions
 
         /// <summary>
         /// Builds the dotted path, for example "Address" then "Address.City". A path is emitted
-        /// only where it ends at a skip type, so a branch without one yields nothing.
+        /// only where it ends at a skip type, so a branch without one yields nothing; nor does a
+        /// branch back to a type already opened higher on it (Parents), so a type that holds
+        /// itself ends.
         /// </summary>
-        private static IEnumerable<String> GetPropTree(this PropertyInfo property, Type[] ScipTypes, String PropFullPath = null, MemberTypes MemberType = MemberTypes.All)
+        private static IEnumerable<String> GetPropTree(this PropertyInfo property, Type[] ScipTypes, String PropFullPath = null, MemberTypes MemberType = MemberTypes.All, Type[] Parents = null)
         {
             PropFullPath = PropFullPath.IsNullOrWhiteSpace()
                 ? property.Name
@@ -92,11 +95,14 @@ namespace FendeVel.Utilities.WPF.Extensions
             // Skip types are matched by short Name here.
             if (ScipTypes.Contains(t => t.Name == type.Name))
                 return new[] { PropFullPath };
+            if (Parents?.Contains(type) == true)
+                return Enumerable.Empty<String>();
+            Parents = (Parents ?? Type.EmptyTypes).Append(type).ToArray();
             return property
                .PropertyType
                .GetProperties()
                .Where(p => MemberType == MemberTypes.All || p.MemberType == MemberType)
-               .SelectMany(p => p.GetPropTree(ScipTypes, PropFullPath, MemberType));
+               .SelectMany(p => p.GetPropTree(ScipTypes, PropFullPath, MemberType, Parents));
         }
     }
 }
