@@ -68,9 +68,10 @@ namespace FendeVel.Tests.Indication
             try
             {
                 Assert.Null(vm.Traectory);
-                Assert.True(loading.Wait(5000));
-                Assert.True(Task.Run(() => vm.Traectory).Wait(2000), "second read waits for the load");
-                Assert.True(Task.Run(() => vm.SetTime(5)).Wait(2000), "slider waits for the load");
+                Assert.True(loading.Wait(30000));
+                // Own threads, so a busy thread pool cannot pass for a read that waits
+                Assert.True(Task.Factory.StartNew(() => vm.Traectory, TaskCreationOptions.LongRunning).Wait(2000), "second read waits for the load");
+                Assert.True(Task.Factory.StartNew(() => vm.SetTime(5), TaskCreationOptions.LongRunning).Wait(2000), "slider waits for the load");
                 Assert.Null(vm.Position);
             }
             finally { release.Set(); }
