@@ -206,7 +206,7 @@ namespace FendeVel.Tests.ContainerCore
         {
             // Поставляемая база: слова и биты параметров не перекрываются
             var dpc = ParametersContainer.LoadContainer(Path.Combine(Path.GetDirectoryName(Source), "..", "..", "..",
-                "004_FendeVelConfiguration", "Databases", "WELVOTEC-95B_acms530_params.xml"));
+                "FendeVel.Configuration", "Databases", "WELVOTEC-95B_acms530_params.xml"));
             Assert.Contains("acms", dpc.Name);
             var recorded = dpc.Parameters.OfType<Arinc717Parameter>().ToArray();
             double Expected(Parameter p) => p.IsDiscrete ? 1 : Math.Round((p.MinimumValidRange + 3 * p.MaximumValidRange) / 4);
