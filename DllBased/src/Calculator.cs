@@ -195,10 +195,7 @@ namespace DllBased
 
             // Fuel arrives in pounds and is converted to kg for GetXt. The arm in metres is then
             // turned back into percent of chord, e.g. 15.4476 m gives 25 %.
-            var XtCAX = (GetXt(Gfuel / 2.20462) - __RefPointDistanceToLeadingEdge) * 100.0 / __CAX;
-
-            
-            return XtCAX;
+            return (GetXt(Gfuel / 2.20462) - __RefPointDistanceToLeadingEdge) * 100.0 / __CAX;
         }
     }
 }
