@@ -41,10 +41,9 @@ namespace FendeVel.Configuration
             var filename = config?.ContainerFilename;
             if (string.IsNullOrEmpty(filename))
                 throw new InvalidOperationException("Database not selected");
-            var container = await ParametersContainer.LoadContainerAsync(ContainerDirectoryPath is null
+            return await ParametersContainer.LoadContainerAsync(ContainerDirectoryPath is null
                 ? AppDomain.CurrentDomain.BaseDirectory + @"\databases\" + filename
                 : ContainerDirectoryPath + '\\' + filename);
-            return container;
         }
 
         [CanBeNull]
