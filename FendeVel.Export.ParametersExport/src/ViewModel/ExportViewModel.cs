@@ -288,8 +288,7 @@ namespace FendeVel.Export.ParametersExport.ViewModel
             if (ParamsExportViewModel.Filters.Count == 0)
                 AddNewTemplate(GetFreeFilterName());
 
-            var ExportViewModel = ParamsExportViewModel;
-            ExportViewModel.SelectedFilter ??= ParamsExportViewModel.Filters.FirstOrDefault();
+            ParamsExportViewModel.SelectedFilter ??= ParamsExportViewModel.Filters.FirstOrDefault();
 
             InitSecondarySettings(dpc);
         }
