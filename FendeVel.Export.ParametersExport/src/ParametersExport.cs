@@ -99,7 +99,7 @@ namespace FendeVel.Export.ParametersExport
 			{
 				string sheet_1 = "Invalid values";
 				writer.AddNewSheet( sheet_1 );
-				uint id_col = 1;
+				uint first_row = 1;
 				uint str_col = 2;
 				writer.SetGrouping();
 				List<WidthOpenXmlEx> widths = new List<WidthOpenXmlEx>
@@ -110,7 +110,7 @@ namespace FendeVel.Export.ParametersExport
 				writer.SetWidth( widths );
 				// Row layout: row 1 holds the file path, row 2 holds the column headers, and data
 				// starts at row 3.
-				uint current_row = id_col;
+				uint current_row = first_row;
 				writer.AddRow( current_row, isHeader: true );
 				writer.AddCell( $"{Resources.File}:", str_col, current_row, text_style );
 				writer.AddCell( $"{DPC.DataFile.FullName}", str_col + 1, current_row, text_style );
@@ -131,9 +131,9 @@ namespace FendeVel.Export.ParametersExport
 					writer.AddCell( $"{val.InvalidValue}", str_col + 7, current_row, text_style );
 					current_row++;
 				}
-				// The filter starts at the header row (id_col + 1), so the header cells get the
+				// The filter starts at the header row (first_row + 1), so the header cells get the
 				// filter drop-downs, and ends at the last range row (current_row is one past it).
-				writer.SetFilter( str_col, str_col + 7, id_col + 1, current_row - 1 );
+				writer.SetFilter( str_col, str_col + 7, first_row + 1, current_row - 1 );
 
 				string sheet_2 = FendeVel.Export.Properties.Resources.ExcelExport_Info;
 				writer.AddNewSheet( sheet_2 );
