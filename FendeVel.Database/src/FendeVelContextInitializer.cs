@@ -41,7 +41,7 @@ namespace FendeVel.Database
             {
                 // Holds the previous airport id; rows sharing an id are one airport with several
                 // runways, so rows for an airport must be contiguous.
-                var prev_line = string.Empty;
+                var prev_id   = string.Empty;
                 var airport   = null as Airport;
                 // Skips the header line.
                 airports_data_file_reader.ReadLine();
@@ -50,17 +50,17 @@ namespace FendeVel.Database
                     var line = airports_data_file_reader.ReadLine();
                     if (string.IsNullOrWhiteSpace(line)) continue;
 
-                    var array = line.Split('|');
-                    if (array.Length == 0) continue;
+                    var values = line.Split('|');
+                    if (values.Length == 0) continue;
 
-                    var id = array[0];
-                    if (id != prev_line)
+                    var id = values[0];
+                    if (id != prev_id)
                     {
-                        airport   = Airport.Parse(array);
-                        prev_line = id;
+                        airport   = Airport.Parse(values);
+                        prev_id   = id;
                     }
 
-                    var runway = Runway.Parse(array);
+                    var runway = Runway.Parse(values);
                     if (runway != null)
                     {
                         runway.Airport = airport;
