@@ -44,7 +44,7 @@ namespace FendeVel.Database.Identity
             // Reloaded after SaveChanges so RoleId is set and an existing Admin row is used.
             var admin_role = context.Roles.First(r => r.Name == Admin);
             // Throws if no "FullAccess" functionality exists, so that must be seeded before roles.
-            var full_access = context.ApplicationFunctionality.First(f => f.Name == "FullAccess");
+            var full_access = context.ApplicationFunctionality.First(f => f.Name == ApplicationFunctionality.FullAccess);
 
             // Compared by name, not instance, so a grant saved earlier to the same functionality
             // counts.
