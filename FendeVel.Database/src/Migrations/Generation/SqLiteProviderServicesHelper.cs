@@ -33,11 +33,11 @@ namespace FendeVel.Database.Migrations.Generation
       ParameterDirection parameterDirection = MetadataHelpers.ParameterModeToParameterDirection(mode);
       if (parameter.Direction != parameterDirection)
         parameter.Direction = parameterDirection;
-      bool forOutParam = (uint)mode > 0U;
+      bool forOutParam = mode != ParameterMode.In;
       int? size;
-      DbType type1 = GetSqLiteDbType(type, forOutParam, out size);
-      if (parameter.DbType != type1)
-        parameter.DbType = type1;
+      DbType dbType = GetSqLiteDbType(type, forOutParam, out size);
+      if (parameter.DbType != dbType)
+        parameter.DbType = dbType;
       if (size.HasValue && ((forOutParam || parameter.Size != size.Value)))
         parameter.Size = size.Value;
       bool isNullable = TypeUsageHelper.GetIsNullable(type);
@@ -49,7 +49,7 @@ namespace FendeVel.Database.Migrations.Generation
     private static DbType GetSqLiteDbType(TypeUsage type, bool IsOutParam, out int? size)
     {
       PrimitiveTypeKind primitiveTypeKind = TypeUsageHelper.GetPrimitiveTypeKind(type);
-      size = new int?();
+      size = null;
       switch (primitiveTypeKind)
       {
         case PrimitiveTypeKind.Binary:
@@ -93,10 +93,10 @@ namespace FendeVel.Database.Migrations.Generation
     {
       int MaxLength;
       if (TypeUsageHelper.TryGetMaxLength(type, out MaxLength))
-        return new int?(MaxLength);
+        return MaxLength;
       if (!IsOutParam)
-        return new int?();
-      return new int?(int.MaxValue);
+        return null;
+      return int.MaxValue;
     }
 
     private static DbType GetStringDbType(TypeUsage type)
