@@ -1,4 +1,4 @@
-// The footnotes and endnotes parts moved here from FendeVel.Reports (FlightReport.5.cs), so that the
+// The footnotes and endnotes parts moved here from FendeVel.Reports (FlightReport.NotesAndEventTable.cs), so that the
 // flight report and this table builder share one copy of each.
 using DocumentFormat.OpenXml.Wordprocessing;
 

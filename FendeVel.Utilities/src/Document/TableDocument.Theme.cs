@@ -1,4 +1,4 @@
-// The theme part moved here from FendeVel.Reports (FlightReport.2.cs), so that the flight report and
+// The theme part moved here from FendeVel.Reports (FlightReport.Theme.cs), so that the flight report and
 // this table builder share one copy of it.
 namespace FendeVel.Utilities.Document
 {
