@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using op = DocumentFormat.OpenXml.Wordprocessing;
-using w = FendeVel.Reports.Properties.Resources;
 using System.Drawing.Imaging;
 using ox = DocumentFormat.OpenXml;
 using System.Windows;
@@ -45,7 +44,7 @@ namespace FendeVel.Reports
                // are skipped.
                yield return new AppendixHeaderTable(1, report);
                yield return new op::Paragraph();
-               yield return new AppendixTitleParagraph(w.AircraftSystemsAndPerfomanceControl);
+               yield return new AppendixTitleParagraph(Resources.AircraftSystemsAndPerfomanceControl);
                yield return new EventTable(aircraft_events);
                // A page break is emitted only when a later group is non-empty, so the appendix
                // never ends on a trailing blank page.
@@ -57,7 +56,7 @@ namespace FendeVel.Reports
             {
                yield return new AppendixHeaderTable(2, report);
                yield return new op::Paragraph();
-               yield return new AppendixTitleParagraph(w.FlightLimitationViolation);
+               yield return new AppendixTitleParagraph(Resources.FlightLimitationViolation);
                yield return new EventTable(limitation_events);
                // Only the rules group can follow here, so only its count decides the break.
                if (rules_events.Length != 0)
@@ -68,7 +67,7 @@ namespace FendeVel.Reports
             {
                yield return new AppendixHeaderTable(3, report);
                yield return new op::Paragraph();
-               yield return new AppendixTitleParagraph(w.FlightOperationsRulesControl);
+               yield return new AppendixTitleParagraph(Resources.FlightOperationsRulesControl);
                yield return new EventTable(rules_events);
             }
          }
