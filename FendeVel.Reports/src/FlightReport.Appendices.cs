@@ -82,14 +82,13 @@ namespace FendeVel.Reports
             private const int c_Idention = 468;
 
             /// <summary>
-            /// The width string "4693" repeats c_Width, and the indentation repeats c_Idention. If
-            /// one changes, the other must change with it.
+            /// The width is c_Width in fiftieths of a percent, and the indentation c_Idention in dxa.
             /// </summary>
             private static op::TableProperties Properties =>
                new op::TableProperties(
                   new op::TableStyle { Val = "seTableforWELVOTEC" },
-                  new op::TableWidth { Width = "4693", Type = twu_pct },
-                  new op::TableIndentation { Width = 468, Type = op::TableWidthUnitValues.Dxa });
+                  new op::TableWidth { Width = c_Width.ToString(), Type = twu_pct },
+                  new op::TableIndentation { Width = c_Idention, Type = op::TableWidthUnitValues.Dxa });
             /// <summary>
             /// Grid column widths are given in the unit-less grid form. Their sum is 15262.
             /// </summary>
