@@ -204,15 +204,15 @@ namespace FendeVel.Reports
                    .Where(p => p.CanWrite && p.PropertyType.IsAssignableFrom(typeof(Image)));
                 foreach (var image_property in images)
                 {
-                    var is_entry = archive.GetEntry(image_property.Name + ".png");
+                    var image_entry = archive.GetEntry(image_property.Name + ".png");
                     // If the archive has no entry for a property, that property keeps whatever the
                     // JSON deserialization gave it.
-                    if (is_entry is null) continue;
+                    if (image_entry is null) continue;
                     Image image;
                     // GDI+ seeks in the data and reads it as long as the image lives, so the image
                     // gets a seekable copy of the entry that is not disposed.
                     var image_stream = new MemoryStream();
-                    using (var entry_stream = is_entry.Open())
+                    using (var entry_stream = image_entry.Open())
                         entry_stream.CopyTo(image_stream);
                     image_stream.Position = 0;
                     image = Image.FromStream(image_stream);
@@ -271,9 +271,9 @@ namespace FendeVel.Reports
             {
                 // The page break paragraph is put before the picture, so the picture starts on a
                 // new page; both go ahead of the body's final sectPr, which must stay its last child.
-                var list_of_para = my_doc.MainDocumentPart.Document.Body;
+                var body = my_doc.MainDocumentPart.Document.Body;
                 // Создаем объект параграфа
-                list_of_para.InsertBefore(new DocumentFormat.OpenXml.Wordprocessing.Paragraph(new DocumentFormat.OpenXml.Wordprocessing.Run(new DocumentFormat.OpenXml.Wordprocessing.Break { Type = DocumentFormat.OpenXml.Wordprocessing.BreakValues.Page })), list_of_para.GetFirstChild<Word.SectionProperties>());
+                body.InsertBefore(new DocumentFormat.OpenXml.Wordprocessing.Paragraph(new DocumentFormat.OpenXml.Wordprocessing.Run(new DocumentFormat.OpenXml.Wordprocessing.Break { Type = DocumentFormat.OpenXml.Wordprocessing.BreakValues.Page })), body.GetFirstChild<Word.SectionProperties>());
                 var md = my_doc.MainDocumentPart;
                 DocumentFormat.OpenXml.Packaging.ImagePart image_part;
                 // The extension is compared exactly, so only lowercase ".jpg" and ".png" are
