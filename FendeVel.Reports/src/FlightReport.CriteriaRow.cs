@@ -133,14 +133,14 @@ public sealed partial class FlightReport
                         paragraphProperties = PPl;
                     else
                         paragraphProperties = PP;
-                    Run runProperties;
+                    Run warningRun;
                     // Category 1 means no deviation, so the warning text is replaced by the
                     // resource note for that case.
                     if (cat != 1)
-                        runProperties = new Run(new Text(_Warning));
+                        warningRun = new Run(new Text(_Warning));
                     else
-                        runProperties = new Run(new Text(Resources.Missing));
-                    row.AppendChild(new TableCell(cellProperties, new Paragraph( paragraphProperties, runProperties)));
+                        warningRun = new Run(new Text(Resources.Missing));
+                    row.AppendChild(new TableCell(cellProperties, new Paragraph( paragraphProperties, warningRun)));
                     return row;
                 }
             }
