@@ -84,12 +84,12 @@ namespace FendeVel.Reports
             /// <summary>Получить строку</summary>
             /// <param name="BortN">Номер борта</param>
             /// <param name="FlightN">Номер полёта</param>
-            /// <param name="Data">Дата</param>
+            /// <param name="Date">Дата</param>
             /// <param name="TakeoffLanding">Аэропорт взлёта/посадки</param>
             /// <param name="Cource">Курс</param>
             /// <param name="Pilots">Экипаж</param>
             /// <returns>Строка таблицы</returns>
-            private TableRow GetRow([NotNull] string BortN, [NotNull] string FlightN, [NotNull] string Data, [NotNull] string TakeoffLanding, [NotNull] string Cource, [NotNull] string Pilots) => new TableRow
+            private TableRow GetRow([NotNull] string BortN, [NotNull] string FlightN, [NotNull] string Date, [NotNull] string TakeoffLanding, [NotNull] string Cource, [NotNull] string Pilots) => new TableRow
                                                                                                                                                                                                     {
                                                                                                                                                                                                         new TableRowProperties { new ConditionalFormatStyle         {Val = BortN == FendeVel.Reports.Properties.Resources.BortNo ? "100000000000" : "000000000000", FirstRow = BortN == FendeVel.Reports.Properties.Resources.BortNo },
                                                                                                                                                                                                                                  new TableRowHeight { Val = 255U, HeightType = HeightRuleValues.AtLeast }},
@@ -106,7 +106,7 @@ namespace FendeVel.Reports
                                                                                                                                                                                                         new TableCell{new TableCellProperties(new TableCellWidth {Width = 1363.ToString(), Type = TableWidthUnitValues.Dxa }),
                                                                                                                                                                                                                       new Paragraph(new ParagraphProperties(GetParagraphMarkRunProperties()),
                                                                                                                                                                                                                                     new Run(new RunProperties(new FontSize { Val = "20" }, new FontSizeComplexScript { Val = "20" }),
-                                                                                                                                                                                                                                            new Text(Data)))},
+                                                                                                                                                                                                                                            new Text(Date)))},
 
                                                                                                                                                                                                         new TableCell{new TableCellProperties(new TableCellWidth {Width = 1728.ToString(), Type = TableWidthUnitValues.Dxa }),
                                                                                                                                                                                                                                       new Paragraph(new ParagraphProperties(GetParagraphMarkRunProperties()),
