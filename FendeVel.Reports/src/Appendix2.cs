@@ -22,9 +22,9 @@ namespace FendeVel.Reports
         private partial class CriteriaSystem : IEnumerable<Criteria>
         {
           /// <summary>Свойства изменения размера шрифта для подстрочного индекса</summary>
-          private static RunProperties Ss => new RunProperties(new VerticalTextAlignment { Val = VerticalPositionValues.Subscript });
+          private static RunProperties Subscript => new RunProperties(new VerticalTextAlignment { Val = VerticalPositionValues.Subscript });
           /// <summary>Свойства изменения размера шрифта для надстрочного индекса</summary>
-          private static RunProperties SS => new RunProperties(new VerticalTextAlignment { Val = VerticalPositionValues.Superscript });
+          private static RunProperties Superscript => new RunProperties(new VerticalTextAlignment { Val = VerticalPositionValues.Superscript });
 
           /// <summary>Создать систему крит</summary>
           public CriteriaSystem()
