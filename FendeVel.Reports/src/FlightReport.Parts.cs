@@ -104,7 +104,7 @@ namespace FendeVel.Reports
             GenerateLandingImagePartContent(main_part.AddNewPart<ImagePart>("image/png", "rId8"));
             GenerateGraphImagePartContent(main_part.AddNewPart<ImagePart>("image/png", "rId9"));
             GenerateThumbnailPartContent(doc.AddNewPart<ThumbnailPart>("image/png", "rId2"));
-            doc.AddNewPart<ExtendedFilePropertiesPart>("rId3").Properties = GeFileProperties();
+            doc.AddNewPart<ExtendedFilePropertiesPart>("rId3").Properties = GetFileProperties();
             SetPackageProperties(doc);
         }
 

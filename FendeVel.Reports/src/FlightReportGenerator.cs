@@ -197,9 +197,9 @@ namespace FendeVel.Reports
 
         #endregion
 
-        #region GeFileProperties
+        #region GetFileProperties
 
-        private DocumentFormat.OpenXml.ExtendedProperties.Properties GeFileProperties()
+        private DocumentFormat.OpenXml.ExtendedProperties.Properties GetFileProperties()
         {
             // These are fixed statistics and are not computed from the generated content.
             var properties = new DocumentFormat.OpenXml.ExtendedProperties.Properties(new OpenXmlElement[] {
