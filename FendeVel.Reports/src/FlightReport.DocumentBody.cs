@@ -45,7 +45,7 @@ namespace FendeVel.Reports
             .Add(new SectionProperties(
                 new FooterReference { Type = HeaderFooterValues.Default, Id = "rId10" },
                 new PageSize { Width = 16838, Height = 11906, Orient = PageOrientationValues.Landscape },
-                new PageMargin { Top = 1258, Right = 284, Bottom = 567, Left = (UInt32Value)284, Header = (UInt32Value)709, Footer = (UInt32Value)156, Gutter = (UInt32Value)0 },
+                new PageMargin { Top = 1258, Right = 284, Bottom = 567, Left = 284, Header = 709, Footer = 156, Gutter = 0 },
                 new PageBorders(
                     new TopBorder { Val = BorderValues.Single, Color = "auto", Size = 4, Space = 24 },
                     new LeftBorder { Val = BorderValues.Single, Color = "auto", Size = 4, Space = 23 },
@@ -78,7 +78,7 @@ namespace FendeVel.Reports
                     new Inline(
                         new DocumentFormat.OpenXml.Drawing.Wordprocessing.Extent { Cx = 2857500L, Cy = 447675L },
                         new DocumentFormat.OpenXml.Drawing.Wordprocessing.EffectExtent { LeftEdge = 0L, TopEdge = 0L, RightEdge = 0L, BottomEdge = 9525L },
-                        new DocProperties { Id = (UInt32Value)1U, Name = "Logo", Description = "logo" },
+                        new DocProperties { Id = 1U, Name = "Logo", Description = "logo" },
                         new DocumentFormat.OpenXml.Drawing.Wordprocessing.NonVisualGraphicFrameDrawingProperties(
                             new GraphicFrameLocks { NoChangeAspect = true }.InitializeObject((GraphicFrameLocks g) => g.AddNamespaceDeclaration("a", "http://schemas.openxmlformats.org/drawingml/2006/main"))
                         ),
@@ -86,7 +86,7 @@ namespace FendeVel.Reports
                             new GraphicData(
                                 new DocumentFormat.OpenXml.Drawing.Pictures.Picture(
                                     new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualPictureProperties(
-                                        new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualDrawingProperties { Id = (UInt32Value)0U, Name = "Picture 1", Description = "logo" },
+                                        new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualDrawingProperties { Id = 0U, Name = "Picture 1", Description = "logo" },
                                         new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualPictureDrawingProperties(
                                             new PictureLocks { NoChangeAspect = true, NoChangeArrowheads = true }
                                         )
@@ -114,7 +114,7 @@ namespace FendeVel.Reports
                                 ).InitializeObject((DocumentFormat.OpenXml.Drawing.Pictures.Picture p) => p.AddNamespaceDeclaration("pic", c_sch_drawingml_picture))
                             ) { Uri = c_sch_drawingml_picture }
                         ).InitializeObject((Graphic g) => g.AddNamespaceDeclaration("a", "http://schemas.openxmlformats.org/drawingml/2006/main"))
-                    ) { DistanceFromTop = (UInt32Value)0U, DistanceFromBottom = (UInt32Value)0U, DistanceFromLeft = (UInt32Value)0U, DistanceFromRight = (UInt32Value)0U }
+                    ) { DistanceFromTop = 0U, DistanceFromBottom = 0U, DistanceFromLeft = 0U, DistanceFromRight = 0U }
                 )
             )
         );

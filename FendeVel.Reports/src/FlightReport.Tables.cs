@@ -76,7 +76,7 @@ namespace FendeVel.Reports
             /// An exact height of 0xff is 255 twips, about 12.75 pt, and Word clips any text taller
             /// than that instead of growing the row; the 10 pt font in these cells fits inside it.
             /// </summary>
-            private static P.TableRowHeight RowHeight => new P.TableRowHeight() { Val = (uint)0xff, HeightType = P.HeightRuleValues.Exact };
+            private static P.TableRowHeight RowHeight => new P.TableRowHeight() { Val = 0xff, HeightType = P.HeightRuleValues.Exact };
         }
         private partial class MainTable : P.Table
         {

@@ -25,7 +25,7 @@ namespace FendeVel.Reports
                     new TableRowProperties(
                         new TableRowHeight()
                         {
-                            Val = (UInt32Value)227U,
+                            Val = 227U,
                             HeightType = HeightRuleValues.AtLeast
                         }),
                     new TableCell(
@@ -101,8 +101,8 @@ namespace FendeVel.Reports
                                 {
                                     Val = BorderValues.Single,
                                     Color = "auto",
-                                    Size = (UInt32Value)4U,
-                                    Space = (UInt32Value)0U
+                                    Size = 4U,
+                                    Space = 0U
                                 })),
                         new Paragraph(
                             new ParagraphProperties(
@@ -119,8 +119,8 @@ namespace FendeVel.Reports
                                 {
                                     Val = BorderValues.Single,
                                     Color = "auto",
-                                    Size = (UInt32Value)4U,
-                                    Space = (UInt32Value)0U
+                                    Size = 4U,
+                                    Space = 0U
                                 }),
                             new Shading()
                             {

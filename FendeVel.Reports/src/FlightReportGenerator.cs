@@ -44,7 +44,7 @@ namespace FendeVel.Reports
                     TopEdge = 0L, 
                     RightEdge = 0L, 
                     BottomEdge = 9525L },
-                new DW.DocProperties{ Id = (UInt32Value)(wordDoc.MainDocumentPart.Document.Body.Descendants<DW.DocProperties>().Select(p => p.Id.Value).DefaultIfEmpty(0U).Max() + 1U), Name = @"Grafic" },
+                new DW.DocProperties{ Id = wordDoc.MainDocumentPart.Document.Body.Descendants<DW.DocProperties>().Select(p => p.Id.Value).DefaultIfEmpty(0U).Max() + 1U, Name = @"Grafic" },
                 new DW.NonVisualGraphicFrameDrawingProperties(
                     new Drawing.GraphicFrameLocks { NoChangeAspect = true }),
                 new Drawing.Graphic(
@@ -52,7 +52,7 @@ namespace FendeVel.Reports
                         new PIC.Picture(
                             new PIC.NonVisualPictureProperties(
                                 new PIC.NonVisualDrawingProperties {
-                                    Id = (UInt32Value)0U, 
+                                    Id = 0U, 
                                     Name = $"{DateTime.Now.ToLongTimeString()}{extension}" },
                                 new PIC.NonVisualPictureDrawingProperties()),
                             new PIC.BlipFill(
