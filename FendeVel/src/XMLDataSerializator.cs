@@ -393,8 +393,8 @@ namespace FendeVel
                     .Where(f => f != null).Cast<Report>());
                 // Loaded reports record the folder they were read from; reports already in the
                 // list before this call are updated too.
-                foreach (var za in Reports)
-                { za.ReportsFilePath = destination; }
+                foreach (var report in Reports)
+                { report.ReportsFilePath = destination; }
             }
             catch (Exception error)
             {
