@@ -122,8 +122,7 @@ namespace FendeVel
             if (tag.IsNullOrWhiteSpace())
                 return;
             // The tag must be an integer string; any other non-blank text makes int.Parse throw.
-            var v = int.Parse(tag);
-            View = v;
+            View = int.Parse(tag);
         }
 
         public ICommand SetWebStepForPlotCommand { get; }
