@@ -218,36 +218,36 @@ namespace FendeVel
             }
 
             //непрерывные параметры разместить в 4 столбца 
-            var binary_y_position = GridStep * 3;
-            var v_coord_array = new double[4].Initialize(b => binary_y_position);
+            var column_start_y = GridStep * 3;
+            var column_y = new double[4].Initialize(b => column_start_y);
             // Columns are filled from the rightmost (index 3) leftward; once a column would
             // overflow into the discrete rows it is abandoned and never revisited.
-            var index = v_coord_array.Length - 1;
-            var prl = Plots.Where(p => !p.Parameter.IsDiscrete).ToList();
+            var index = column_y.Length - 1;
+            var continuous_plots = Plots.Where(p => !p.Parameter.IsDiscrete).ToList();
             var overflow = -1;
-            for (var i = 0; i < prl.Count; i++)
+            for (var i = 0; i < continuous_plots.Count; i++)
             {
                 // Only one column is skipped per plot, so a plot taller than the free height of
                 // the next column is still placed there and may overlap the discrete rows.
-                if (index >= 0 && v_coord_array[index] + prl[i].Height > binary_y)
+                if (index >= 0 && column_y[index] + continuous_plots[i].Height > binary_y)
                     index--;
                 if (index >= 0)
                 {
-                    prl[i].TemporaryY = prl[i].Y = v_coord_array[index];
+                    continuous_plots[i].TemporaryY = continuous_plots[i].Y = column_y[index];
                     // Column offsets are 0, 23.75, 47.5 and 71.25, which spreads four columns
                     // across 95 units of width.
-                    prl[i].HorisontalPosition = index * 95.0 / 4.0;
+                    continuous_plots[i].HorisontalPosition = index * 95.0 / 4.0;
                     // The next plot in this column starts below this one plus a gap of three grid
                     // steps.
-                    v_coord_array[index] += prl[i].Height + GridStep * 3;
+                    column_y[index] += continuous_plots[i].Height + GridStep * 3;
                 }
                 else
                 {
                     // When all four columns are full the remaining plots are spread evenly across
                     // the width at mid height; Y is left unchanged here, only TemporaryY is set.
                     if (overflow < 0) overflow = i;
-                    prl[i].TemporaryY = 50;
-                    prl[i].HorisontalPosition = (i - overflow) * 100.0 / (prl.Count - overflow);
+                    continuous_plots[i].TemporaryY = 50;
+                    continuous_plots[i].HorisontalPosition = (i - overflow) * 100.0 / (continuous_plots.Count - overflow);
                 }
             }
         }
