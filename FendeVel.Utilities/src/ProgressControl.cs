@@ -1,97 +1,64 @@
 using System;
+using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
+using System.Windows;
 using MathCore.Annotations;
 
 namespace FendeVel.Utilities
 {
     /// <summary>
-    /// Bundles optional reporters. Every report goes only to its own reporter and does nothing when
-    /// that reporter is null.
+    /// Non-generic shortcut over ProgressControl&lt;double&gt; that also opens a ProgressWindow on
+    /// the application dispatcher.
     /// </summary>
-    public class ProgressControl<TProgressValue> : IProgressControl<TProgressValue>
+    public class ProgressControl : ProgressControl<double>
     {
-        private readonly Action _OnDispose;
-        private bool _Disposed;
-
-        public event EventHandler OnDialogCancelled;
-        public event EventHandler OnDialogClosed;
-
-        public Task DialogCancelled { get; }
-        public Task DialogClosed { get; }
-
-        [CanBeNull]
-        public virtual IProgress<TProgressValue> Progress { get; }
-
-        [CanBeNull]
-        public virtual IProgress<string> Status { get; }
-
-        [CanBeNull]
-        public virtual IProgress<(TProgressValue value, string status)> ProgressStatus { get; }
-
-        public virtual IProgress<string> Information { get;  }
-
         /// <summary>
-        /// With the default token, cancellation is never requested, so ThrowIfCancelRequested never
-        /// throws.
+        /// Returns the window itself as its control interface; the window starts indeterminate
+        /// until a progress value arrives. Callable from any thread.
         /// </summary>
-        public virtual CancellationToken Cancel { get; }
-
-        public ProgressControl(
-            [CanBeNull] IProgress<TProgressValue> Progress, 
-            [CanBeNull] IProgress<string> Status, 
-            [CanBeNull] IProgress<(TProgressValue value, string status)> ProgressStatus, 
-            [CanBeNull] IProgress<string> Information, 
-            CancellationToken Cancel = default, 
-            Action OnDispose = null)
+        public static IProgressControl<double> Show(string Title, WindowStartupLocation Location = WindowStartupLocation.CenterScreen)
         {
-            _OnDispose = OnDispose;
-            this.Progress = Progress;
-            this.Status = Status;
-            this.ProgressStatus = ProgressStatus;
-            this.Information = Information;
-            this.Cancel = Cancel;
+            var dispatcher = Application.Current.Dispatcher;
+
+            ProgressWindow progress_window;
+            // A window must be created and shown on the dispatcher thread, so a call from another
+            // thread is marshalled synchronously.
+            if (dispatcher.CheckAccess())
+            {
+                progress_window = new ProgressWindow
+                {
+                    WindowStartupLocation = Location,
+                    ShowInTaskbar         = false,
+                    Title                 = Title,
+                    IsIndeterminate       = true,
+                    Owner                 = Application.Current.Windows.Cast<Window>().FirstOrDefault(w => w.IsActive)
+                };
+                progress_window.Show();
+            }
+            else
+                progress_window = dispatcher.Invoke<ProgressWindow>(() =>
+                {
+                    var window = new ProgressWindow
+                    {
+                        WindowStartupLocation = Location,
+                        ShowInTaskbar         = false,
+                        Title                 = Title,
+                        IsIndeterminate       = true,
+                    };
+                    // Owner is the window active at creation time, or none when no window is
+                    // active.
+                    window.Owner = Application.Current.Windows.Cast<Window>().FirstOrDefault(w => w.IsActive);
+                    window.Show();
+                    return window;
+                });
+            return progress_window.ProgressInfo;
         }
 
-        /// <summary>
-        /// Explicit interface reports reach the same reporters as SetProgress and
-        /// SetProgressStatus.
-        /// </summary>
-        void IProgress<TProgressValue>.Report(TProgressValue value) => Progress?.Report(value);
-
-        void IProgress<(TProgressValue value, string status)>.Report((TProgressValue value, string status) value) => 
-            ProgressStatus?.Report(value);
-
-        public void SetStatus(string value) => Status?.Report(value);
-
-        public void SetInformation(string value) => Information?.Report(value);
-
-        public void SetProgress(TProgressValue value) => Progress?.Report(value);
-
-        public void SetProgressStatus((TProgressValue value, string status) value) => ProgressStatus?.Report(value);
-
-
-        public void ThrowIfCancelRequested() => Cancel.ThrowIfCancellationRequested();
-
-        /// <summary>
-        /// Lets the object be passed wherever a CancellationToken is expected. A null instance
-        /// throws NullReferenceException.
-        /// </summary>
-        public static implicit operator CancellationToken(ProgressControl<TProgressValue> Info) => Info.Cancel;
-
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            // The clean-up action runs at most once, and a call with disposing false does nothing.
-            if(_Disposed || !disposing) return;
-
-            _Disposed = true;
-            _OnDispose?.Invoke();
-        }
+        public ProgressControl([CanBeNull] IProgress<double>        Progress,
+                               [CanBeNull] IProgress<string>        Status,
+                               [CanBeNull] IProgress<(double, string)> ProgressStatus,
+                               [CanBeNull] IProgress<string>        Information,
+                               CancellationToken Cancel = default,
+                               Action OnDispose = null) : base(Progress, Status, ProgressStatus, Information, Cancel, OnDispose) { }
     }
 }
