@@ -23,7 +23,7 @@ namespace FendeVel.Utilities.Converters
         /// InvalidCastException.
         /// </summary>
         public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) => 
-            value == null || !(Boolean)(Object)value ? False : True;
+            value == null || !(Boolean)value ? False : True;
         /// <summary>
         /// One-way only; a two-way binding will throw when it writes back.
         /// </summary>
