@@ -31,14 +31,13 @@ namespace FendeVel.Utilities.WPF.Converters
 
             // DataValueFormat is used only when the value is shown without units. With both flags
             // off, the full value and unit are returned.
-            var ret_value = ShowValue
+            return ShowValue
                 ? ShowUnits
                     ? string.Format("{0:0.##}[{1}]", value / Math.Pow(1024, idx), __Units[idx])
                     : (value / Math.Pow(1024, idx)).ToString(DataValueFormat == null || DataValueFormat.Length <= 0 ? "0.##" : DataValueFormat)
                 : ShowUnits
                     ? __Units[idx]
                     : string.Format("{0:0.##}[{1}]", value / Math.Pow(1024, idx), __Units[idx]);
-            return ret_value;
         }
     }
 }
