@@ -10,8 +10,8 @@ namespace FendeVel.Utilities.Styles {
             // Only ancestors are tested, never the start object; action runs once, on the nearest
             // Window, or not at all.
             while(dp is not null && VisualTreeHelper.GetParent(dp) is { } parent) {
-                if(parent is Window Maintest) {
-                    action(Maintest);
+                if(parent is Window window) {
+                    action(window);
                     break;
                 }
                 else dp = parent;
