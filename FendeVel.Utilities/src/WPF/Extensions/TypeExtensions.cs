@@ -66,18 +66,18 @@ namespace FendeVel.Utilities.WPF.Extensions
         /// </summary>
         public static IEnumerable<String> GetPropertyPathTree(this Type type, Type[] ScipTypes, MemberTypes MemberType = MemberTypes.All)
         {
-            var arr = new List<String>();
+            var paths = new List<String>();
             foreach (var info in type
                .GetProperties()
                .Where(p => MemberType == MemberTypes.All || p.MemberType == MemberType)
             )
             {
                 if (ScipTypes.Contains(n => n.FullName == info.PropertyType.FullName))
-                    arr.Add(info.Name);
-                else arr.AddRange(info.GetPropTree(ScipTypes, MemberType: MemberType));
+                    paths.Add(info.Name);
+                else paths.AddRange(info.GetPropTree(ScipTypes, MemberType: MemberType));
             }
 
-            return arr;
+            return paths;
         }
 
         /// <summary>
