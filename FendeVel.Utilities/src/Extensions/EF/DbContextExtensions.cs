@@ -29,11 +29,11 @@ namespace FendeVel.Utilities.Extensions.EF
 
             // Loads the whole set before Find, so large tables are read in full.
             set.Load();
-            var newset = set.Find(entity_key_values.ToArray());
+            var tracked_entity = set.Find(entity_key_values.ToArray());
             ICollection<TItem> entity_collection;
             // Read before clearing, in case entity and the tracked copy share one collection.
             var new_collection = GetItemsFrom(entity) ?? Enumerable.Empty<TItem>();
-            entity_collection = GetItemsFrom(newset);
+            entity_collection = GetItemsFrom(tracked_entity);
             entity_collection.Clear();
             ObjectSet<TItem> items = object_context.CreateObjectSet<TItem>();
             var collection_key_names = items.EntitySet.ElementType.KeyMembers.Select(k => k.Name);
@@ -42,7 +42,7 @@ namespace FendeVel.Utilities.Extensions.EF
                                 select typeof(TItem).GetProperty(key_name).GetValue(item, null)).ToArray())
                .Select(item_set.Find))
                 entity_collection.Add(item);
-            db.Entry(newset).CurrentValues.SetValues(entity);
+            db.Entry(tracked_entity).CurrentValues.SetValues(entity);
         }
     }
 }
