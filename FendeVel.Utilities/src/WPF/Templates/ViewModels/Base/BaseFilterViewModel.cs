@@ -347,16 +347,16 @@ namespace FendeVel.Utilities.WPF.Templates.ViewModels.Base
                 // Select is lazy: filters are created and read from file while AddItems
                 // enumerates. A file that fails to load is shown with its own error and skipped,
                 // so the other files still load.
-                var xmlFilesList = Directory.EnumerateFiles(directoryPath, $"*{extension}", SearchOption.TopDirectoryOnly)
+                var filters = Directory.EnumerateFiles(directoryPath, $"*{extension}", SearchOption.TopDirectoryOnly)
                     .Select(f =>
                     {
-                        var new_type = new T();
+                        var filter = new T();
 
-                        new_type.GetType().BaseType.GetProperty("FilterDirectoryPath").SetValue(new_type, directoryPath);
+                        filter.GetType().BaseType.GetProperty("FilterDirectoryPath").SetValue(filter, directoryPath);
                         // FileName is stored without its extension.
-                        new_type.GetType().BaseType.GetProperty("FileName").SetValue(new_type, Path.GetFileNameWithoutExtension(f));
+                        filter.GetType().BaseType.GetProperty("FileName").SetValue(filter, Path.GetFileNameWithoutExtension(f));
 
-                        try { new_type.GetType().BaseType.GetMethod("LoadFilterFromFile").Invoke(new_type, null); }
+                        try { filter.GetType().BaseType.GetMethod("LoadFilterFromFile").Invoke(filter, null); }
                         catch (TargetInvocationException Error)
                         {
                             Trace.WriteLine(Error.InnerException.Message);
@@ -366,12 +366,12 @@ namespace FendeVel.Utilities.WPF.Templates.ViewModels.Base
 
                         // Row additions and removals on a loaded filter trigger the status
                         // callback, as on a new one.
-                        new_type.GetProperty<T, ObservableCollection<T2>>("Filters").Value.CollectionChanged += OnFilterDataChanged;
-                        return new_type;
+                        filter.GetProperty<T, ObservableCollection<T2>>("Filters").Value.CollectionChanged += OnFilterDataChanged;
+                        return filter;
                     })
                     .Where(filter => filter != null);
 
-                FiltersCollection.AddItems(xmlFilesList);
+                FiltersCollection.AddItems(filters);
             }
             catch (Exception Error)
             {
