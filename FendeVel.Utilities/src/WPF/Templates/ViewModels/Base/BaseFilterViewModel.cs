@@ -119,10 +119,9 @@ namespace FendeVel.Utilities.WPF.Templates.ViewModels.Base
 
             try
             {
-                var last_filter_name = LastUsed;
                 // Prefers the filter whose FileName matches LastUsed, then the first one. Errors
                 // are swallowed, so a failed lookup leaves no filter selected.
-                CurrentFilterViewModel = FiltersCollection.FirstOrDefault(f => f.GetProperty<T, string>("FileName").Value == last_filter_name) ?? FiltersCollection.FirstOrDefault();
+                CurrentFilterViewModel = FiltersCollection.FirstOrDefault(f => f.GetProperty<T, string>("FileName").Value == LastUsed) ?? FiltersCollection.FirstOrDefault();
             }
             catch (Exception) { }
         }
