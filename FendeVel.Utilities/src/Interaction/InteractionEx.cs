@@ -34,9 +34,9 @@ namespace FendeVel.Utilities.Interaction
             if (e.NewValue == null) return;
             // The library collection is per element, so the element's behaviors are attached there
             // rather than held in this property.
-            var stack = Microsoft.Xaml.Behaviors.Interaction.GetBehaviors(d);
+            var behaviors = Microsoft.Xaml.Behaviors.Interaction.GetBehaviors(d);
             foreach (var behavior in (Behaviors) e.NewValue)
-                stack.Add((Behavior)behavior.Clone());
+                behaviors.Add((Behavior)behavior.Clone());
         }
 
         [NotNull] public static readonly DependencyProperty TriggersProperty =
@@ -58,9 +58,9 @@ namespace FendeVel.Utilities.Interaction
         private static void OnPropertyTriggersChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue == null) return;
-            var stack = Microsoft.Xaml.Behaviors.Interaction.GetTriggers(d);
+            var triggers = Microsoft.Xaml.Behaviors.Interaction.GetTriggers(d);
             foreach (var trigger in (Triggers) e.NewValue)
-                stack.Add((Microsoft.Xaml.Behaviors.TriggerBase)trigger.Clone());
+                triggers.Add((Microsoft.Xaml.Behaviors.TriggerBase)trigger.Clone());
         }
     }
 }
