@@ -24,12 +24,12 @@ namespace FendeVel.Utilities.Document
         /// </summary>
         public static Table Get_table(this Table table,  int column_count,  int[] column_width)
         {
-            DocumentFormat.OpenXml.Wordprocessing.TableGrid tableGrid1 = new DocumentFormat.OpenXml.Wordprocessing.TableGrid();
+            DocumentFormat.OpenXml.Wordprocessing.TableGrid grid = new DocumentFormat.OpenXml.Wordprocessing.TableGrid();
             for (int i =0; i < column_count; i++)
             {
-                tableGrid1.Append(new DocumentFormat.OpenXml.Wordprocessing.GridColumn() { Width = column_width[i].ToString() });
+                grid.Append(new DocumentFormat.OpenXml.Wordprocessing.GridColumn() { Width = column_width[i].ToString() });
             }
-            table.Append(tableGrid1);
+            table.Append(grid);
             return table;
         }
 
@@ -52,8 +52,8 @@ namespace FendeVel.Utilities.Document
 
         public static void Add_New_Empty_Row(this Table table)
         {
-            DocumentFormat.OpenXml.Wordprocessing.TableRow tableRow1 = new DocumentFormat.OpenXml.Wordprocessing.TableRow();
-            table.Append(tableRow1);
+            DocumentFormat.OpenXml.Wordprocessing.TableRow row = new DocumentFormat.OpenXml.Wordprocessing.TableRow();
+            table.Append(row);
         }
 
         /// <summary>
@@ -62,21 +62,21 @@ namespace FendeVel.Utilities.Document
         /// </summary>
         public static void Add_New_Empty_Row(this Table table, uint? Height = null)
         {
-            TableRow tableRow1 = new TableRow();
+            TableRow row = new TableRow();
 
             if (Height != null)
             {
-                tableRow1.Height_Row(Height.Value);
+                row.Height_Row(Height.Value);
             }
 
-            table.Append(tableRow1);
+            table.Append(row);
         }
 
         public static void Add_Row(this Table table, List<TableCell> Cells)
         {
-            DocumentFormat.OpenXml.Wordprocessing.TableRow tableRow1 = new DocumentFormat.OpenXml.Wordprocessing.TableRow();
-            tableRow1.Append(Cells);
-            table.Append(tableRow1);
+            DocumentFormat.OpenXml.Wordprocessing.TableRow row = new DocumentFormat.OpenXml.Wordprocessing.TableRow();
+            row.Append(Cells);
+            table.Append(row);
         }
         /// <summary>
         /// Dxa width is in twentieths of a point, so 1440 is one inch.
@@ -106,19 +106,19 @@ namespace FendeVel.Utilities.Document
             , int span = 1, string font_size = "10", TableVerticalAlignmentValues 
             veriticalAlignment = TableVerticalAlignmentValues.Center)
         {
-            TableCell tableCell1 = new TableCell();
+            TableCell cell = new TableCell();
 
             if (width != null)
             {
-                tableCell1.CellW( width.Value);
+                cell.CellW( width.Value);
             }
 
             // Properties go before the paragraph because cell properties must be the cell's first
             // child.
-            tableCell1.Span(span);
-            tableCell1.VerticalAlignment(veriticalAlignment);
-            tableCell1.Add_Paragraph(font_size, cell_text, align);
-            row.Append(tableCell1);
+            cell.Span(span);
+            cell.VerticalAlignment(veriticalAlignment);
+            cell.Add_Paragraph(font_size, cell_text, align);
+            row.Append(cell);
         }
         public static void Add_Table_Cell(this TableRow row, TableCell cell, int? width = null
 , int span = 1
@@ -139,27 +139,27 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
         public static void Add_Table_Cell_Multi_Row(this TableRow row, List<TableDocument.Text_row> text_rows
             , int? width = null, int span = 1, TableVerticalAlignmentValues veriticalAlignment = TableVerticalAlignmentValues.Center)
         {
-            TableCell tableCell1 = new TableCell();
+            TableCell cell = new TableCell();
 
             if (width != null)
             {
-                tableCell1.CellW(width.Value);
+                cell.CellW(width.Value);
             }
 
-            tableCell1.Span(span);
-            tableCell1.VerticalAlignment(veriticalAlignment);
+            cell.Span(span);
+            cell.VerticalAlignment(veriticalAlignment);
 
             // A null list is treated as empty; an empty list still gets one empty paragraph, since
             // every table cell must hold one.
             if (text_rows == null) text_rows = new List<TableDocument.Text_row>();
-            if (text_rows.Count == 0) tableCell1.Add_Paragraph("10");
+            if (text_rows.Count == 0) cell.Add_Paragraph("10");
 
             foreach (var t in text_rows)
             {
-                tableCell1.Add_Paragraph(t.Font_size, t.Text ?? "", t.Align);
+                cell.Add_Paragraph(t.Font_size, t.Text ?? "", t.Align);
             }
 
-            row.Append(tableCell1);
+            row.Append(cell);
         }
 
         /// <summary>
@@ -169,13 +169,13 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
         public static void Add_Paragraph(this TableCell cell
             , string font_size, string text = null, JustificationValues align = JustificationValues.Left)
         {
-            DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph1 = new DocumentFormat.OpenXml.Wordprocessing.Paragraph();
-            paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.ParagraphProperties(
+            DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph = new DocumentFormat.OpenXml.Wordprocessing.Paragraph();
+            paragraph.Append(new DocumentFormat.OpenXml.Wordprocessing.ParagraphProperties(
             new DocumentFormat.OpenXml.Wordprocessing.Justification() { Val = align },
             new DocumentFormat.OpenXml.Wordprocessing.ParagraphMarkRunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() { Val = font_size ?? "10" }
             )));
-            paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.Run(
+            paragraph.Append(new DocumentFormat.OpenXml.Wordprocessing.Run(
             new DocumentFormat.OpenXml.Wordprocessing.RunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() { Val = font_size ?? "10" }
             ),
@@ -183,7 +183,7 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
 
 
 
-            cell.Append(paragraph1);
+            cell.Append(paragraph);
         }
 
 
@@ -191,19 +191,19 @@ veriticalAlignment = TableVerticalAlignmentValues.Center)
 
         public static void Add_Paragraph(this TableCell cell, TableDocument.Text_row text_row) 
         {
-            DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph1 = new DocumentFormat.OpenXml.Wordprocessing.Paragraph();
-            paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.ParagraphProperties(
+            DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph = new DocumentFormat.OpenXml.Wordprocessing.Paragraph();
+            paragraph.Append(new DocumentFormat.OpenXml.Wordprocessing.ParagraphProperties(
             new DocumentFormat.OpenXml.Wordprocessing.Justification() { Val = text_row.Align },
             new DocumentFormat.OpenXml.Wordprocessing.ParagraphMarkRunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() {Val = text_row.Font_size }
             )));
-            paragraph1.Append(new DocumentFormat.OpenXml.Wordprocessing.Run(
+            paragraph.Append(new DocumentFormat.OpenXml.Wordprocessing.Run(
             new DocumentFormat.OpenXml.Wordprocessing.RunProperties(
             new DocumentFormat.OpenXml.Wordprocessing.RunStyle() { Val = text_row.Font_size }
             ),
             new DocumentFormat.OpenXml.Wordprocessing.Text(text_row.Text)));
 
-            cell.Append(paragraph1);
+            cell.Append(paragraph);
         }
 
         public static void Add_New_Page(this TableDocument doc)
