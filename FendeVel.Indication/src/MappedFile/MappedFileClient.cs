@@ -59,7 +59,7 @@ namespace FendeVel.Indication.MappedFile
 
 				// The first 8 bytes hold two Int32 values: the header length and the fixed width
 				// of a name entry.
-				using (var Header = File.CreateViewAccessor(0L, 8))
+				using (var Header = File.CreateViewAccessor(0L, MappedFileServer.HeaderBaseLength))
 				{
 					HeaderLength = Header.ReadInt32(0L);
 					ParameterLength = Header.ReadInt32(4L);
@@ -75,7 +75,7 @@ namespace FendeVel.Indication.MappedFile
 
 				// HeaderLength counts the 8-byte base too; each entry is the name width plus 4
 				// bytes. For example, HeaderLength 64 and width 10 give (64-8)/14 = 4 entries.
-				var Count = (HeaderLength - MappedFileServer.HeaderBaseLength) / (ParameterLength + 4);
+				var Count = (HeaderLength - MappedFileServer.HeaderBaseLength) / (ParameterLength + MappedFileServer.ParameterValueOffsetLength);
 
 				var Parameters = new MappedFileParameter[Count];
 
@@ -83,11 +83,11 @@ namespace FendeVel.Indication.MappedFile
 				// decoding.
 				var NameBuffer = new byte[ParameterLength];
 
-				using (var Header = File.CreateViewAccessor(8L, HeaderLength))
+				using (var Header = File.CreateViewAccessor(MappedFileServer.HeaderBaseLength, HeaderLength))
 				{
 					for (var i = 0; i < Count; i++)
 					{
-						var Offset = (ParameterLength + 4) * i;
+						var Offset = (ParameterLength + MappedFileServer.ParameterValueOffsetLength) * i;
 
 						Header.ReadArray(Offset, NameBuffer, 0, ParameterLength);
 
@@ -95,9 +95,9 @@ namespace FendeVel.Indication.MappedFile
 
 						// Values start after the 8-byte prefix and the whole header, and sit 8
 						// bytes apart. This matches the offsets the server writes.
-						var ParameterOffset = 8 + HeaderLength + i * 8;
+						var ParameterOffset = MappedFileServer.HeaderBaseLength + HeaderLength + i * MappedFileServer.ParameterValueLength;
 
-						Parameter.SetAccessor(File.CreateViewAccessor(ParameterOffset, 8));
+						Parameter.SetAccessor(File.CreateViewAccessor(ParameterOffset, MappedFileServer.ParameterValueLength));
 
 						Parameters[i] = Parameter;
 					}

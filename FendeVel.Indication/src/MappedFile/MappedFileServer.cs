@@ -100,7 +100,7 @@ namespace FendeVel.Indication.MappedFile
 				// Размер блока заголовка - 4 б;
 				// Длина описания параметра - 4 б;
 				// Далее список параметров с ровными "блоками" заполненными нулями (размер блока = длина описания параметра + 4 б);
-				var HeaderLength = (MaxNameLength + 4) * _Parameters.Count + HeaderBaseLength;
+				var HeaderLength = (MaxNameLength + ParameterValueOffsetLength) * _Parameters.Count + HeaderBaseLength;
 
 				// One 8-byte slot per parameter, placed after the header.
 				var ParametersValueLength = _Parameters.Count * ParameterValueLength;
@@ -126,7 +126,7 @@ namespace FendeVel.Indication.MappedFile
 						var NameBuffer = Encoding.UTF8.GetBytes(Parameter.Name);
 						// Entries have a fixed width, so a shorter name leaves zero padding, which
 						// the client trims.
-						var ParameterOffset = 8 + (MaxNameLength + 4) * Counter;
+						var ParameterOffset = HeaderBaseLength + (MaxNameLength + ParameterValueOffsetLength) * Counter;
 
 						Header.WriteArray(ParameterOffset, NameBuffer, 0, NameBuffer.Length);
 
