@@ -106,7 +106,7 @@ namespace FendeVel.Indication.MappedFile
         /// is looked up under its property name; renaming a property changes the key it reads and
         /// writes. Returns null when the channel is off.
         /// </summary>
-        private new MappedFileParameter GetParameter([System.Runtime.CompilerServices.CallerMemberName] string ParameterName = null) => Enabled ? this[ParameterName] : null;
+        private MappedFileParameter GetParameter([System.Runtime.CompilerServices.CallerMemberName] string ParameterName = null) => Enabled ? this[ParameterName] : null;
 
 
 
