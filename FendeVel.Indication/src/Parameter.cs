@@ -18,7 +18,7 @@ namespace FendeVel.Indication
 
         public IValueConverter Converter { get; set; }
 
-        private static readonly IValueConverter __ToDouble = new FendeVel.Utilities.Converters.GreateThen(0.5);
+        private static readonly IValueConverter __ToBool = new FendeVel.Utilities.Converters.GreateThen(0.5);
 
         public BindingMode Mode { get; set; } = BindingMode.Default;
 
@@ -30,7 +30,7 @@ namespace FendeVel.Indication
             // Bool targets get the greater-than-0.5 converter when none is set, so a parameter
             // value of 0.7 shows as true and 0.5 as false; any other target type uses no
             // converter.
-            var converter = Converter ?? (propertyType == typeof(bool) ? __ToDouble : null);
+            var converter = Converter ?? (propertyType == typeof(bool) ? __ToBool : null);
             // Builds a path like "Parameter[Speed].Value", indexing the container by parameter
             // name.
             var path = new PropertyPath($"{ContainerName}[{ParameterName}].{ParameterPropertyName}");
