@@ -27,9 +27,9 @@ namespace FendeVel.Indication
 
         private async Task ZoomToFit(object Sender)
         {
-            if (!(Sender is MapPolyline map) 
-                || !(map.DataContext is TraectoryData traectory)
-                || !(VisualTreeHelperExtensions.FindLogicalParent<Map>(map) is { } parent))
+            if (!(Sender is MapPolyline polyline) 
+                || !(polyline.DataContext is TraectoryData traectory)
+                || !(VisualTreeHelperExtensions.FindLogicalParent<Map>(polyline) is { } parent))
                 return;
 
             // Waits up to ten times 100 ms for the map to get a non-zero size. Once it is sized
