@@ -120,15 +120,15 @@ namespace FendeVel.Indication.Styles
 
                 // Usable width of the maximized window, leaving 80 for the buttons, with a minimum
                 // of 40.
-                var width1 = Math.Max(window.ActualWidth - 80, 40);
+                var maximizedWidth = Math.Max(window.ActualWidth - 80, 40);
 
                 window.WindowState = WindowState.Normal;
 
-                var width2 = Math.Max(window.ActualWidth - 80, 40);
+                var normalWidth = Math.Max(window.ActualWidth - 80, 40);
 
                 // Вычисляем размер остаточного плавающего окна относительно предыдущего масштабированного и
                 // вычисляем новое левато верхнее положение окна относительно позиции курсора
-                window.Left = (location.X - 40) * (1 - width2 / width1);
+                window.Left = (location.X - 40) * (1 - normalWidth / maximizedWidth);
                 window.Top = -7;
 
                 window.EndInit();
