@@ -30,7 +30,7 @@ namespace FendeVel.Indication
         /// </summary>
         private static object VyCoerceValue(DependencyObject d, object v) => v is double value
             ? double.IsNaN(value)
-                ? (object)double.NaN
+                ? double.NaN
                 : (Math.Abs(value) > 9900) && (Math.Sign(value) != 0)
                     ? 9900 * Math.Sign(value)
                     : value
