@@ -55,11 +55,11 @@ namespace FendeVel.Indication.ViewModels
             var radar = _ParameterValuesGetter("Hr1").ToArray(v => new ValueInfo(v.Time, v.Value));
             var course  = _ParameterValuesGetter("ψ").ToArray(v => new ValueInfo(v.Time, v.Value));
             // MaxTime is set from the loaded track so the slider range matches the recording.
-            var t = await new TraectoryData().InitializeAsync(lat, lon, alt, radar, course, 1).ConfigureAwait(false);
+            var traectory = await new TraectoryData().InitializeAsync(lat, lon, alt, radar, course, 1).ConfigureAwait(false);
 
-            MaxTime = t.TimeStop;
+            MaxTime = traectory.TimeStop;
 
-            return t;
+            return traectory;
         }
 
         /// <summary>Событие команды воспроизведения</summary>
