@@ -1283,8 +1283,8 @@ namespace FendeVel.ExpressCore
         {
             // Fits a parabola in time separately for latitude and for longitude, each through the
             // previous, nearest and next samples.
-            var lat_fit = GetCubicApproximationCoefficients(t1, lat1, t, lat2, t3, lat3);
-            var lon_fit = GetCubicApproximationCoefficients(t1, lon1, t, lon2, t3, lon3);
+            var lat_fit = GetQuadraticApproximationCoefficients(t1, lat1, t, lat2, t3, lat3);
+            var lon_fit = GetQuadraticApproximationCoefficients(t1, lon1, t, lon2, t3, lon3);
 
             var latResult = lat_fit.A;
             var latResultMinusB = lat_fit.B;
@@ -1315,7 +1315,7 @@ namespace FendeVel.ExpressCore
 
         /// <summary>Получение коэффициентов многочлена второго порядка, проходящего через три точки</summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        private static (double A, double B, double C) GetCubicApproximationCoefficients(double x1, double y1, double x2, double y2, double x3, double y3)
+        private static (double A, double B, double C) GetQuadraticApproximationCoefficients(double x1, double y1, double x2, double y2, double x3, double y3)
         {
             // Fits y = a·x² + b·x + c through three points and returns (a, b, c). The three x
             // values must be distinct, otherwise the divisions go by zero. Example: (0,0), (1,1),
@@ -1323,13 +1323,13 @@ namespace FendeVel.ExpressCore
             var n = y3 - (x3 * (y2 - y1) + x2 * y1 - x1 * y2) / (x2 - x1);
             var d = x3 * (x3 - x1 - x2) + x1 * x2;
             var a = n / d;
-            var cat2 = (y2 - y1) / (x2 - x1);
-            var cat1 = x1 + x2;
-            var current = cat2 - a * cat1;
-            var cat3 = (x2 * y1 - x1 * y2) / (x2 - x1);
-            var cat4 = a * x1 * x2;
-            var others = cat3 + cat4;
-            return (a, current, others);
+            var slope = (y2 - y1) / (x2 - x1);
+            var x_sum = x1 + x2;
+            var b = slope - a * x_sum;
+            var intercept = (x2 * y1 - x1 * y2) / (x2 - x1);
+            var a_x1_x2 = a * x1 * x2;
+            var c = intercept + a_x1_x2;
+            return (a, b, c);
         }
 
         /// <summary>Вычислить минимальное расстояние от траектории до порога ВПП на участке движения по полосе перед моментом Time (отрыв или касание)</summary>
