@@ -1286,13 +1286,13 @@ namespace FendeVel.ExpressCore
             var lat_fit = GetQuadraticApproximationCoefficients(t1, lat1, t, lat2, t3, lat3);
             var lon_fit = GetQuadraticApproximationCoefficients(t1, lon1, t, lon2, t3, lon3);
 
-            var latResult = lat_fit.A;
-            var latResultMinusB = lat_fit.B;
-            var latResultMinusC = lat_fit.C;
+            var lat_a = lat_fit.A;
+            var lat_b = lat_fit.B;
+            var lat_c = lat_fit.C;
 
-            var lonResult = lon_fit.A;
-            var lonResultMinusB = lon_fit.B;
-            var lonResultMinusC = lon_fit.C;
+            var lon_a = lon_fit.A;
+            var lon_b = lon_fit.B;
+            var lon_c = lon_fit.C;
 
             var Result_0 = double.PositiveInfinity;
             var t_final = double.NaN;
@@ -1302,8 +1302,8 @@ namespace FendeVel.ExpressCore
             // step ran.
             for (t = t1; t < t3; t += 0.0125)
             {
-                var l1 = PositionInterpolator(latResult, latResultMinusB, latResultMinusC, t);
-                var l2 = PositionInterpolator(lonResult, lonResultMinusB, lonResultMinusC, t);
+                var l1 = PositionInterpolator(lat_a, lat_b, lat_c, t);
+                var l2 = PositionInterpolator(lon_a, lon_b, lon_c, t);
 
                 var X = GPS.LengthBetween(l1, l2, latr, lonr);
                 if (X >= Result_0) continue; Result_0 = X; t_final = t;
