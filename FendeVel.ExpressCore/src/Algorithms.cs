@@ -582,7 +582,7 @@ namespace FendeVel.ExpressCore
             var path = 0.0;
 
             var p = _Parameter.GroundSpeed; if (!p.IsValid) return double.NaN;
-            var InKilometersPerHour = 0.514444444444444444444444444445;
+            var KnotsToMetersPerSecond = 0.514444444444444444444444444445;
             if (TimeBegin.Equals(TimeEnd)) return 0;
             if(TimeBegin > TimeEnd)
             {
@@ -591,11 +591,11 @@ namespace FendeVel.ExpressCore
                 TimeBegin = swap;
             }
 
-            var GroundSpeed_0 = p[TimeBegin] * InKilometersPerHour;
+            var GroundSpeed_0 = p[TimeBegin] * KnotsToMetersPerSecond;
 
             for (var i = TimeBegin + __dt; i < TimeEnd; i += __dt)
             {
-                var GroundSpeed_1 = p[i] * InKilometersPerHour;
+                var GroundSpeed_1 = p[i] * KnotsToMetersPerSecond;
                 path += GroundSpeed_0 + GroundSpeed_1;
                 GroundSpeed_0 = GroundSpeed_1;
             }
