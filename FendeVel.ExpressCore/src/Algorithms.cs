@@ -1434,27 +1434,27 @@ namespace FendeVel.ExpressCore
 
             if (engine_SOV_closed == null) return dNoInfo;
 
-            var total_millisec = 0.0;
+            var total_seconds = 0.0;
             var Max = _DPC.MaxSeconds;
 
             switch (type)
             {
                 case OperationType.Overall:
-                    for (var t = 0.0; t < Max; t++) if (engine_SOV_closed[t] == 0) total_millisec++;
+                    for (var t = 0.0; t < Max; t++) if (engine_SOV_closed[t] == 0) total_seconds++;
                     break;
 
                 case OperationType.Air:
-                    for (var t = 0.0; t < Max; t++) if (engine_SOV_closed[t] == 0 && !IsTouchdown(t)) total_millisec++;
+                    for (var t = 0.0; t < Max; t++) if (engine_SOV_closed[t] == 0 && !IsTouchdown(t)) total_seconds++;
                     break;
 
                 case OperationType.Ground:
-                    for (var t = 0.0; t < Max; t++) if (engine_SOV_closed[t] == 0 && IsTouchdown(t)) total_millisec++;
+                    for (var t = 0.0; t < Max; t++) if (engine_SOV_closed[t] == 0 && IsTouchdown(t)) total_seconds++;
                     break;
 
                 default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }
 
-            return total_millisec;
+            return total_seconds;
         }
 
         public string EngineOperatingTimeStr(EngineNum engine, OperationType type)
