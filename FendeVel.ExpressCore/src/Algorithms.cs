@@ -1960,10 +1960,9 @@ namespace FendeVel.ExpressCore
             if (!LandingTimeIsValid) return dNoInfo;
             if (_Readiness.StopTime <= 0) return dNoInfo;
 
-            var container = _Parameter?.Hr1_filtred;
-            if (container == null || !container.IsValid || container.Values == null || container.Values.ValuesCount <= 0) return dNoInfo;
+            var hr = _Parameter?.Hr1_filtred;
+            if (hr == null || !hr.IsValid || hr.Values == null || hr.Values.ValuesCount <= 0) return dNoInfo;
 
-            var hr = container;
             var tmin = _Readiness.LandingTime;
             while (hr[tmin] <= TresholdLevel && tmin > 0) tmin -= __dt;
             if (tmin > 0)
