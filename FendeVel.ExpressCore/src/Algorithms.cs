@@ -2472,10 +2472,10 @@ namespace FendeVel.ExpressCore
             {
                 if (_OverflightLandingRunwayFace != null) return _OverflightLandingRunwayFace.Value;
 
-                var crossing_point = LandingRunwayThresholdPoint;
+                var threshold_point = LandingRunwayThresholdPoint;
                 var touchdown_point = TouchdownPoint;
 
-                var distance = GPS.LengthBetween(ref crossing_point, ref touchdown_point);
+                var distance = GPS.LengthBetween(ref threshold_point, ref touchdown_point);
 
                 return (_OverflightLandingRunwayFace = distance).Value;
             }
