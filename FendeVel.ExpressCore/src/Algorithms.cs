@@ -2446,12 +2446,12 @@ namespace FendeVel.ExpressCore
             if (longitude == null || !longitude.IsValid || longitude.Values == null || longitude.Values.ValuesCount <= 0)
                 return Vector2D.NaN;
 
-            var time50 = TimeOfTouchdown;
-            if (double.IsNaN(time50))
+            var touchdown_time = TimeOfTouchdown;
+            if (double.IsNaN(touchdown_time))
                 return Vector2D.NaN;
 
-            var latitude_time50 = latitude[time50];
-            return new Vector2D(longitude[time50], latitude_time50);
+            var touchdown_latitude = latitude[touchdown_time];
+            return new Vector2D(longitude[touchdown_time], touchdown_latitude);
         }
 
         private Vector2D? _TouchdownPoint;
