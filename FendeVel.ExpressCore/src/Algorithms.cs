@@ -3073,30 +3073,30 @@ namespace FendeVel.ExpressCore
             // needs them first. That way every figure uses the same 50 and 10 threshold moments
             // and the same end time. After the first call below, TimeZero holds LandingTime, so
             // the glideslope and localizer ranges end at LandingTime.
-            double? TimeVrDegree50 = null, TimeVrDegree10 = null, TimeZero = null;
+            double? Time50 = null, Time10 = null, TimeZero = null;
 
-            var time = GetTimeOfTouchdown(ref TimeVrDegree10, ref TimeZero);
-            var length = GetLandingAirTrajectoryLength(ref TimeVrDegree50, ref TimeVrDegree10, ref TimeZero);
-            var Glideslope = GetGlideslopeMax(ref TimeVrDegree50, ref TimeVrDegree10, ref TimeZero);
-            var Localizer = GetLocalizerDevMax(ref TimeVrDegree50, ref TimeVrDegree10, ref TimeZero);
-            var DelayTouchTheNoseGear = GetDelayTouchTheNoseGear(ref TimeVrDegree10);
+            var time = GetTimeOfTouchdown(ref Time10, ref TimeZero);
+            var length = GetLandingAirTrajectoryLength(ref Time50, ref Time10, ref TimeZero);
+            var Glideslope = GetGlideslopeMax(ref Time50, ref Time10, ref TimeZero);
+            var Localizer = GetLocalizerDevMax(ref Time50, ref Time10, ref TimeZero);
+            var DelayTouchTheNoseGear = GetDelayTouchTheNoseGear(ref Time10);
 
             var ny = _Parameter.ny[time];
-            var Pitch_Max = GetMaxOf(_Parameter.Pitch_Angle, ref TimeVrDegree50, ref TimeZero);
-            var Roll_Max = GetMaxOf(_Parameter.Roll_Angle, ref TimeVrDegree50, ref TimeZero);
-            // TimeVrDegree50 already has a value here because GetLandingAirTrajectoryLength filled
+            var Pitch_Max = GetMaxOf(_Parameter.Pitch_Angle, ref Time50, ref TimeZero);
+            var Roll_Max = GetMaxOf(_Parameter.Roll_Angle, ref Time50, ref TimeZero);
+            // Time50 already has a value here because GetLandingAirTrajectoryLength filled
             // it.
-            var gs50 = _Parameter.GroundSpeed[TimeVrDegree50 ?? (TimeVrDegree50 = GetTimeOnLandingThreshold()).Value];
+            var gs50 = _Parameter.GroundSpeed[Time50 ?? (Time50 = GetTimeOnLandingThreshold()).Value];
             var gs0 = _Parameter.GroundSpeed[time];
 
             var V_ref_param = _DPC.GetParameterByMark("V_REF", 2108);
             // When the mark lookup returns the empty parameter, falls back to a case-insensitive
             // search by name. If that also fails, it ends at the empty parameter again.
             if (V_ref_param == ParametersContainer.EmptyParameter) V_ref_param = _DPC.Parameters.FirstOrDefault(p => p.Name.Equals("V_REF", StringComparison.InvariantCultureIgnoreCase)) ?? ParametersContainer.EmptyParameter;
-            var V_ref50 = V_ref_param[TimeVrDegree50.Value];
+            var V_ref50 = V_ref_param[Time50.Value];
             var V_ref0 = V_ref_param[time];
 
-            return new QualityOfPiloting(time, TimeVrDegree50.Value, TimeVrDegree10.GetValueOrDefault(), length,
+            return new QualityOfPiloting(time, Time50.Value, Time10.GetValueOrDefault(), length,
                 Glideslope, Localizer, DelayTouchTheNoseGear, ny, Pitch_Max, Roll_Max,
                 gs50, V_ref50, gs0, V_ref0);
         }
