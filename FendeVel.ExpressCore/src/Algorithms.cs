@@ -3271,7 +3271,7 @@ namespace FendeVel.ExpressCore
                 go_around_mode_engaged.Values.ValuesCount <= 0)
                 return 0;
 
-            var goca = 0;
+            var go_around_count = 0;
 
             if (!_Parameter.Go_around_mode_engaged.IsValid) return 0;
 
@@ -3279,11 +3279,11 @@ namespace FendeVel.ExpressCore
             for (double t = 0; t < max; t++)
                 if (go_around_mode_engaged[t] == 1)
                 {
-                    goca++;
+                    go_around_count++;
                     for (; go_around_mode_engaged[t] == 1 && t < max; t++) { }
                 }
 
-            return goca;
+            return go_around_count;
         }
         private int? _SecondLeap;
 
