@@ -2842,10 +2842,10 @@ namespace FendeVel.ExpressCore
             var tmax0 = _Readiness.TakeoffTime + 64;
             for (var t1 = MaxTakeoffWeightTime = _Readiness.RunTime - 64; t1 < tmax0; t1++)
             {
-                var zz = gross_weight_prop[t1];
-                if (Result >= zz) continue;
+                var gross_weight_value = gross_weight_prop[t1];
+                if (Result >= gross_weight_value) continue;
                 MaxTakeoffWeightTime = t1;
-                Result = zz;
+                Result = gross_weight_value;
             }
             return Result * .4535924;
         }
