@@ -2521,18 +2521,18 @@ namespace FendeVel.ExpressCore
             var tmin = _Readiness.LandingTime - 40;
             var tmax = _Readiness.LandingTime + 20;
 
-            double k = 0;
-            double q = 0;
+            double LH_Sum = 0;
+            double RH_Sum = 0;
 
             for (var t = tmin; t < tmax; t += __dt)
             {
-                k += Math.Abs(LHSideStick_Pitch_Command[t]);
-                k += Math.Abs(LH_Side_Stick_Roll_Command[t]);
-                q += Math.Abs(RH_Side_Stick_Pitch_Command[t]);
-                q += Math.Abs(RH_Side_Stick_Roll_Command[t]);
+                LH_Sum += Math.Abs(LHSideStick_Pitch_Command[t]);
+                LH_Sum += Math.Abs(LH_Side_Stick_Roll_Command[t]);
+                RH_Sum += Math.Abs(RH_Side_Stick_Pitch_Command[t]);
+                RH_Sum += Math.Abs(RH_Side_Stick_Roll_Command[t]);
             }
 
-            return k > q ? 1 : 2;
+            return LH_Sum > RH_Sum ? 1 : 2;
         }
 
         private int? _PilotNumberOnLanding;
@@ -3046,17 +3046,17 @@ namespace FendeVel.ExpressCore
             var tmin = _Readiness.RunTime;
             var tmax = _Readiness.TakeoffTime + 20;
 
-            var Xsum = 0.0;
-            var Ysum = 0.0;
+            var LH_Sum = 0.0;
+            var RH_Sum = 0.0;
             for (var t = tmin; t < tmax; t += __dt)
             {
-                Xsum += Math.Abs(LH_Side_Stick_Pitch_Command[t]);
-                Xsum += Math.Abs(LH_Side_Stick_Roll_Command[t]);
-                Ysum += Math.Abs(RH_Side_Stick_Pitch_Command[t]);
-                Ysum += Math.Abs(RH_Side_Stick_Roll_Command[t]);
+                LH_Sum += Math.Abs(LH_Side_Stick_Pitch_Command[t]);
+                LH_Sum += Math.Abs(LH_Side_Stick_Roll_Command[t]);
+                RH_Sum += Math.Abs(RH_Side_Stick_Pitch_Command[t]);
+                RH_Sum += Math.Abs(RH_Side_Stick_Roll_Command[t]);
             }
 
-            return Xsum > Ysum ? 1 : 2;
+            return LH_Sum > RH_Sum ? 1 : 2;
         }
         private int? _ControlPilotOnTakeoff;
         #endregion
