@@ -1022,8 +1022,8 @@ namespace FendeVel.ExpressCore
             var _max = _DPC.MaxSeconds;
             _Parameter.LatitudeFiltred.Frequency = 8;
             _Parameter.LongitudeFiltred.Frequency = 8;
-            using (var slop_range_kalman_loader = _Parameter.LatitudeFiltred.LoadData(_max))
-            using (var slop_range_longfix_kalman_loader = _Parameter.LongitudeFiltred.LoadData(_max))
+            using (var loader_latitude_filtred = _Parameter.LatitudeFiltred.LoadData(_max))
+            using (var loader_longitude_filtred = _Parameter.LongitudeFiltred.LoadData(_max))
             
             for (var i = 0.0; i < _max; i += __dt)
             {
@@ -1048,7 +1048,7 @@ namespace FendeVel.ExpressCore
                 // averaged over latitude and longitude.
                 lat_v = ((gps1_lat_ipad - lat_c_0) * (gps1_lat_ipad - lat_c_0) + (gps1_long_ipad - long_c_0) * (gps1_long_ipad - long_c_0)) / 2;
 
-                slop_range_kalman_loader.Add(i, lat_c_0); slop_range_longfix_kalman_loader.Add(i, long_c_0);
+                loader_latitude_filtred.Add(i, lat_c_0); loader_longitude_filtred.Add(i, long_c_0);
             }
         }
         #endregion
