@@ -1084,11 +1084,11 @@ namespace FendeVel.ExpressCore
             var Result = 0.0;
 
             // Holds the runway latitude in radians; the cosine is taken inside the loop.
-            var Cos_X = LandingRunway_Latitude * Angle.ToRadians;
+            var LandingRunway_Latitude_Rad = LandingRunway_Latitude * Angle.ToRadians;
             while (t_max >= t_min)
             {
                 var DX = GSPath_Latitude[t_max] - LandingRunway_Latitude;
-                var DY = (GSPath_Longitude[t_max] - LandingRunway_Longitude) * Math.Cos(Cos_X);
+                var DY = (GSPath_Longitude[t_max] - LandingRunway_Longitude) * Math.Cos(LandingRunway_Latitude_Rad);
                 var DP = DX * DX + DY * DY;
                 if (DP < D_Min)
                 {
