@@ -2344,14 +2344,14 @@ namespace FendeVel.ExpressCore
             if (double.IsNaN(heading_pos))
                 return null;
 
-            var lr0 =
+            var runways_on_heading =
                 (from lr in runways
                  let heading_delta = Math.Abs(Math.IEEERemainder(lr.Heading - heading_pos, 360))
                  let heading_precision = 10
                  where heading_delta < heading_precision
                  select lr).ToArray();
 
-            return lr0.Length == 0 ? null : lr0.Length == 1 ? lr0[0] : lr0.GetMin(r => VarianceToTrajectory(r, _Readiness.LandingTime));
+            return runways_on_heading.Length == 0 ? null : runways_on_heading.Length == 1 ? runways_on_heading[0] : runways_on_heading.GetMin(r => VarianceToTrajectory(r, _Readiness.LandingTime));
         }
 
         private Runway _LandingRunway;
@@ -2991,12 +2991,12 @@ namespace FendeVel.ExpressCore
 
             var heading_pos = CourseOnTakeoff;
 
-            var lr0 = (from r in runways
+            var runways_on_heading = (from r in runways
                        let heading_delta = Math.Abs(Math.IEEERemainder(r.Heading - heading_pos, 360))
                        let heading_precision = 10
                        where heading_delta < heading_precision
                        select r).ToArray();
-            return lr0.Length == 0 ? null : lr0.Length == 1 ? lr0[0] : lr0.GetMin(r => VarianceToTrajectory(r, _Readiness.TakeoffTime));
+            return runways_on_heading.Length == 0 ? null : runways_on_heading.Length == 1 ? runways_on_heading[0] : runways_on_heading.GetMin(r => VarianceToTrajectory(r, _Readiness.TakeoffTime));
         }
         private Runway _TakeoffRunway;
         /// <summary>ВПП взлёта</summary>
