@@ -741,10 +741,10 @@ namespace FendeVel.ExpressCore
         var landingLon = Parameters.Longitude[positionFinish];
         var airp_takeoff = GetClosestAirport(takeOffLat, takeOffLon);
         var airp_landing = GetClosestAirport(landingLat, landingLon);
-        var random = intFinishTime;
+        var middleTime = intFinishTime;
         // Flight and tail numbers are sampled at the midpoint of the interval. Example: start 1000
         // and finish 5000 read at 3000. A zero or negative length falls back to the finish.
-        if(intFinishTime - intStartTime > 0) random = intStartTime + (intFinishTime - intStartTime) / 2;
+        if(intFinishTime - intStartTime > 0) middleTime = intStartTime + (intFinishTime - intStartTime) / 2;
 
         var flight = new FlightSelection
         {
@@ -766,8 +766,8 @@ namespace FendeVel.ExpressCore
           AirportDesctiptionFormat.Aerodrome, CurrentLanguage.English);
         flight.AirportLandingElevation = airp_landing.RunwayElevation;
         flight.TransitionLevel = airp_landing.TransitionLevel;
-        flight.FlightNumber = Parameters.GetFlightNumber(random);
-        flight.TailNumber = Parameters.GetTailNumber(random);
+        flight.FlightNumber = Parameters.GetFlightNumber(middleTime);
+        flight.TailNumber = Parameters.GetTailNumber(middleTime);
 
         var startDay = (int)Parameters.Date_Day[intStartTime];
         var startMonth = (int)Parameters.Date_Month[intStartTime];
@@ -866,10 +866,10 @@ namespace FendeVel.ExpressCore
         flight.AirportLandingElevation = airp_landing.RunwayElevation;
         flight.TransitionLevel = airp_landing.TransitionLevel;
 
-        var random_time = flight_time_finish;
-        if(flight_time_finish - flight_time_start > 0) random_time = flight_time_start + (flight_time_finish - flight_time_start) / 2;
-        flight.FlightNumber = Parameters.GetFlightNumber(random_time);
-        flight.TailNumber = Parameters.GetTailNumber(random_time);
+        var middle_time = flight_time_finish;
+        if(flight_time_finish - flight_time_start > 0) middle_time = flight_time_start + (flight_time_finish - flight_time_start) / 2;
+        flight.FlightNumber = Parameters.GetFlightNumber(middle_time);
+        flight.TailNumber = Parameters.GetTailNumber(middle_time);
 
         var startDay = (int)Parameters.Date_Day[flight_time_start];
         var startMonth = (int)Parameters.Date_Month[flight_time_start];
