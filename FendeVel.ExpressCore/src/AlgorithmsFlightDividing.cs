@@ -661,9 +661,9 @@ namespace FendeVel.ExpressCore
       // The list starts with 0 and ends with the whole-second length, so each pair of neighbouring
       // entries bounds one segment that GetFlightsTimes can test.
       FrameCounterInterrupts.Add((int)MaxTime);
-      var FlightCounterVal = FrameCounter.Values.RegistredValues;
-      var start = (int)FlightCounterVal[0].Value;
-      var end = (int)FlightCounterVal[^1].Value;
+      var FrameCounterVal = FrameCounter.Values.RegistredValues;
+      var start = (int)FrameCounterVal[0].Value;
+      var end = (int)FrameCounterVal[^1].Value;
       var gap = start - end;
       // Gluing is set when the first counter value is above 1 and 0 to 2 steps past the last one.
       // Example: start 5 and end 3 give gap 2, so gluing is on; start 3 and end 5 give gap -2, so
@@ -713,7 +713,7 @@ namespace FendeVel.ExpressCore
       if(Parameters is null) throw new ArgumentNullException(nameof(Parameters));
       var FlightList = new List<FlightSelection>();
       var intMaxTime = (int)DPC.MaxSeconds;
-      var FlightCounter = Parameters.Frame_Counter;
+      var FrameCounter = Parameters.Frame_Counter;
       for(var i = 0; i < StartTime.Count; i++)
       {
         // These clamps change the caller's lists before intStartTime and intFinishTime are read,
@@ -750,8 +750,8 @@ namespace FendeVel.ExpressCore
         {
           TimeStart = intStartTime,
           TimeFinish = intFinishTime,
-          FrameCounterStart = (int)FlightCounter[intStartTime],
-          FrameCounterEnd = (int)FlightCounter[intFinishTime]
+          FrameCounterStart = (int)FrameCounter[intStartTime],
+          FrameCounterEnd = (int)FrameCounter[intFinishTime]
         };
         // Flights spanning fewer than 300 frame counts are dropped before airport lookups and date
         // building.
@@ -819,7 +819,7 @@ namespace FendeVel.ExpressCore
       if(Parameters is null) throw new ArgumentNullException(nameof(Parameters));
       var FlightList = new List<FlightSelection>();
       var max_time = (int)DPC.MaxSeconds;
-      var FlightCycle = Parameters.Frame_Counter;
+      var FrameCounter = Parameters.Frame_Counter;
       for(var i = 0; i < StartTime.Count; i++)
       {
         if(StartTime[i] > max_time)
@@ -843,8 +843,8 @@ namespace FendeVel.ExpressCore
 
         var flight = new FlightSelection
         {
-          FrameCounterStart = (int)FlightCycle[flight_time_start],
-          FrameCounterEnd = (int)FlightCycle[flight_time_finish],
+          FrameCounterStart = (int)FrameCounter[flight_time_start],
+          FrameCounterEnd = (int)FrameCounter[flight_time_finish],
         };
 
         var takeOffLat = Parameters.Latitude[position_start];
