@@ -408,12 +408,12 @@ namespace FendeVel.ExpressCore
           // Fewer than two gear transitions inside the interval mark it as a rudiment at once,
           // without the altitude check.
           if(GearIndex < 2) FlagBreak = true;
-          if(!FlagBreak) foreach(var (barData, hBarTime) in HBar.Values.RegistredValues)
+          if(!FlagBreak) foreach(var (hBarTime, hBarValue) in HBar.Values.RegistredValues)
               if(startIndex < endIndex)
               {
                 // The interval is kept if any barometric sample inside it has its second field
                 // above 3000. Otherwise it is dropped as a rudiment.
-                if(barData > startIndex && barData < endIndex && hBarTime > 3000)
+                if(hBarTime > startIndex && hBarTime < endIndex && hBarValue > 3000)
                 {
                   FlagBreak = false;
                   break;
@@ -422,7 +422,7 @@ namespace FendeVel.ExpressCore
               }
               else
               {
-                if((barData > startIndex || barData < FlightFinishTime[i]) && hBarTime > 3000)
+                if((hBarTime > startIndex || hBarTime < FlightFinishTime[i]) && hBarValue > 3000)
                 {
                   FlagBreak = false;
                   break;
