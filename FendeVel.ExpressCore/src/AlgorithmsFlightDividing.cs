@@ -399,21 +399,21 @@ namespace FendeVel.ExpressCore
         if(FlightStartTime[i] + 120 < MaxTime && GearWoW[FlightStartTime[i] + 120] == 0) AirctaftInFlight(i, FlightStartTime, FlightFinishTime, RStart, RFinish, GearWoW, Interrupts);
         else
         {
-          var GearIndex = 0;
-          var startIndex = FlightStartTime[i];
-          var endIndex = FlightFinishTime[i];
+          var GearCount = 0;
+          var startTime = FlightStartTime[i];
+          var endTime = FlightFinishTime[i];
           foreach(var t in GearWoWTime)
-            if(startIndex < endIndex) { if(t > startIndex && t < endIndex) GearIndex++; }
-            else if(t > startIndex || t < endIndex) GearIndex++;
+            if(startTime < endTime) { if(t > startTime && t < endTime) GearCount++; }
+            else if(t > startTime || t < endTime) GearCount++;
           // Fewer than two gear transitions inside the interval mark it as a rudiment at once,
           // without the altitude check.
-          if(GearIndex < 2) FlagBreak = true;
+          if(GearCount < 2) FlagBreak = true;
           if(!FlagBreak) foreach(var (hBarTime, hBarValue) in HBar.Values.RegistredValues)
-              if(startIndex < endIndex)
+              if(startTime < endTime)
               {
                 // The interval is kept if any barometric sample inside it has its second field
                 // above 3000. Otherwise it is dropped as a rudiment.
-                if(hBarTime > startIndex && hBarTime < endIndex && hBarValue > 3000)
+                if(hBarTime > startTime && hBarTime < endTime && hBarValue > 3000)
                 {
                   FlagBreak = false;
                   break;
@@ -422,7 +422,7 @@ namespace FendeVel.ExpressCore
               }
               else
               {
-                if((hBarTime > startIndex || hBarTime < FlightFinishTime[i]) && hBarValue > 3000)
+                if((hBarTime > startTime || hBarTime < FlightFinishTime[i]) && hBarValue > 3000)
                 {
                   FlagBreak = false;
                   break;
@@ -452,15 +452,15 @@ namespace FendeVel.ExpressCore
       foreach(var inter in Interrupts)
         if(!(inter <= FlightStartTime[Index] || inter >= FlightFinishTime[Index]))
         {
-          var GearIndex = 0;
+          var GearCount = 0;
           foreach(var t in GearWoW.Values.RegistredValues.Select(v => v.Time))
             if(t > inter && t < FlightFinishTime[Index])
-              GearIndex++;
+              GearCount++;
           // With fewer than two gear transitions after the event, or the gear reading 0 120 s
           // after it, the flight is marked a rudiment. The loop then goes on to later events, so
           // the same pair can be added more than once; a later event that starts the flight
           // withdraws those marks.
-          if(GearIndex < 2)
+          if(GearCount < 2)
           {
             RudimentListStart.Add(FlightStartTime[Index]);
             RudimentListFinish.Add(FlightFinishTime[Index]);
