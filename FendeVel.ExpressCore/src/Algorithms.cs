@@ -101,7 +101,7 @@ namespace FendeVel.ExpressCore
 
             // Smoothed values are paired by index with the registered times of Latitude, the
             // series they were computed from.
-            var time_array = _Parameter.Latitude.Values.RegistredValues.Select(v => (float)v.Time).ToArray();
+            var time_array = _Parameter.Latitude.Values.RegistredValues.Select(v => v.Time).ToArray();
 
             var frequency = _Parameter.Latitude.Frequency;
             _Parameter.LatitudeSmooth.Frequency = frequency;
@@ -174,7 +174,7 @@ namespace FendeVel.ExpressCore
                       CoordinatesClarification();
 
                   // ReSharper disable PossibleMultipleEnumeration
-                  var time_array = _Parameter.Latitude.Values.RegistredValues.Select(v => (float)v.Time).ToArray();
+                  var time_array = _Parameter.Latitude.Values.RegistredValues.Select(v => v.Time).ToArray();
                   // ReSharper restore PossibleMultipleEnumeration
 
                   var Smooth_Latitude = _Parameter.LatitudeSmooth;
