@@ -2496,25 +2496,25 @@ namespace FendeVel.ExpressCore
             if (LHSideStick_Pitch_Command == null || !LHSideStick_Pitch_Command.IsValid ||
                 LHSideStick_Pitch_Command.Values == null ||
                 LHSideStick_Pitch_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             var LH_Side_Stick_Roll_Command = _Parameter.LH_Side_Stick_Roll_Command;
             if (LH_Side_Stick_Roll_Command == null || !LH_Side_Stick_Roll_Command.IsValid ||
                 LH_Side_Stick_Roll_Command.Values == null ||
                 LH_Side_Stick_Roll_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             var RH_Side_Stick_Pitch_Command = _Parameter.RH_Side_Stick_Pitch_Command;
             if (RH_Side_Stick_Pitch_Command == null || !RH_Side_Stick_Pitch_Command.IsValid ||
                 RH_Side_Stick_Pitch_Command.Values == null ||
                 RH_Side_Stick_Pitch_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             var RH_Side_Stick_Roll_Command = _Parameter.RH_Side_Stick_Roll_Command;
             if (RH_Side_Stick_Roll_Command == null || !RH_Side_Stick_Roll_Command.IsValid ||
                 RH_Side_Stick_Roll_Command.Values == null ||
                 RH_Side_Stick_Roll_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             // Compares the total absolute stick commands from 40 s before to 20 s after landing.
             // Pilot 1 is returned only when the left side is strictly larger; a tie gives 2.
@@ -3022,25 +3022,25 @@ namespace FendeVel.ExpressCore
             if (LH_Side_Stick_Pitch_Command == null || !LH_Side_Stick_Pitch_Command.IsValid ||
                 LH_Side_Stick_Pitch_Command.Values == null ||
                 LH_Side_Stick_Pitch_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             var RH_Side_Stick_Pitch_Command = _Parameter.RH_Side_Stick_Pitch_Command;
             if (RH_Side_Stick_Pitch_Command == null || !RH_Side_Stick_Pitch_Command.IsValid ||
                 RH_Side_Stick_Pitch_Command.Values == null ||
                 RH_Side_Stick_Pitch_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             var LH_Side_Stick_Roll_Command = _Parameter.LH_Side_Stick_Roll_Command;
             if (LH_Side_Stick_Roll_Command == null || !LH_Side_Stick_Roll_Command.IsValid ||
                 LH_Side_Stick_Roll_Command.Values == null ||
                 LH_Side_Stick_Roll_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             var RH_Side_Stick_Roll_Command = _Parameter.RH_Side_Stick_Roll_Command;
             if (RH_Side_Stick_Roll_Command == null || !RH_Side_Stick_Roll_Command.IsValid ||
                 RH_Side_Stick_Roll_Command.Values == null ||
                 RH_Side_Stick_Roll_Command.Values.ValuesCount <= 0)
-                return -1;
+                return iNoInfo;
 
             // Same comparison from run to 20 s after takeoff; a tie gives pilot 2.
             var tmin = _Readiness.RunTime;
