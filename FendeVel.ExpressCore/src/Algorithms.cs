@@ -2968,7 +2968,7 @@ namespace FendeVel.ExpressCore
 
         #region Аэропорт взлёта по моменту отрыва
 
-        private Airport TakeoffAairport2(Parameter NoseGear, Parameter LeftGear, Parameter RightGear, Parameter CAS, Parameter Latitude, Parameter Longitude)
+        private Airport TakeoffAirportByLiftOff(Parameter NoseGear, Parameter LeftGear, Parameter RightGear, Parameter CAS, Parameter Latitude, Parameter Longitude)
         {
             var t = 0.0;
             var max = _DPC.MaxSeconds;
