@@ -1294,7 +1294,7 @@ namespace FendeVel.ExpressCore
             var lon_b = lon_fit.B;
             var lon_c = lon_fit.C;
 
-            var Result_0 = double.PositiveInfinity;
+            var min_distance = double.PositiveInfinity;
             var t_final = double.NaN;
 
             // Scans from t1 to t3 in 0.0125 s steps, a tenth of the 0.125 s sample step. t is
@@ -1302,15 +1302,15 @@ namespace FendeVel.ExpressCore
             // step ran.
             for (t = t1; t < t3; t += 0.0125)
             {
-                var l1 = PositionInterpolator(lat_a, lat_b, lat_c, t);
-                var l2 = PositionInterpolator(lon_a, lon_b, lon_c, t);
+                var lat = PositionInterpolator(lat_a, lat_b, lat_c, t);
+                var lon = PositionInterpolator(lon_a, lon_b, lon_c, t);
 
-                var X = GPS.LengthBetween(l1, l2, latr, lonr);
-                if (X >= Result_0) continue; Result_0 = X; t_final = t;
+                var distance = GPS.LengthBetween(lat, lon, latr, lonr);
+                if (distance >= min_distance) continue; min_distance = distance; t_final = t;
             }
             t = t_final;
             // Infinity remains only when the scan ran no steps; that case is reported as NaN.
-            return double.IsInfinity(Result_0) ? double.NaN : Result_0;
+            return double.IsInfinity(min_distance) ? double.NaN : min_distance;
         }
 
         /// <summary>Получение коэффициентов многочлена второго порядка, проходящего через три точки</summary>
