@@ -34,7 +34,7 @@ namespace FendeVel.Indication
         }
 
         /// <summary>
-        /// Registered under nameof(NG_DOWNLOAD_LOCK)'s wrapper name, so renaming the property also
+        /// Registered under nameof(NG_DOWNLOCK), the wrapper's name, so renaming the property also
         /// renames the key that XAML bindings use. The default is true, so the lock shows as made
         /// until a value arrives.
         /// </summary>
